@@ -1,0 +1,12 @@
+namespace EvraLix.Events
+{
+    public enum DataMode
+    {
+        DataModeComPortMode,
+        DataModeMonitoringRxData,
+        DataModeMonitoringTxData,
+        DataModeGatewayRxData,
+        DataModeGatewayTxData,
+        DataModeJustHistoryData,
+    }
+}

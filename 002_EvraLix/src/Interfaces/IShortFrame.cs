@@ -1,0 +1,7 @@
+namespace EvraLix.Interfaces
+{
+    public interface IShortFrame : ITelegram
+    {
+        byte CField { get; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace EvraLix.Interfaces
+{
+    public interface ITelegramUI
+    {
+        void SetTelegramServiceHandler(ITelegram telegrammHandler);
+        bool ValidateUI();
+    }
+}
