@@ -4,7 +4,6 @@ namespace EvraLix.Containers
     using System.Text;
 
     using EvraLix.M_BUS;
-    using ValueType = EvraLix.Containers.ValueType;
 
     [Serializable]
     public class MeterDataItem

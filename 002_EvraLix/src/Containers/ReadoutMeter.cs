@@ -1,5 +1,4 @@
 using EvraLix.StringHelper;
-using EvraLix.UserControls.Helper;
 using EvraLix.Translation;
 using System;
 using System.Collections.Generic;

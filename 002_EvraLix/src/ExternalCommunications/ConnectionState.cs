@@ -1,5 +1,4 @@
 using EvraLix.Events;
-using EvraLix.Logging;
 using EvraLix.Translation;
 using System.ComponentModel;
 

@@ -8,7 +8,6 @@ using System.Threading.Tasks;
 using System.Threading;
 using EvraLix.Events;
 using EvraLix.StringHelper;
-using EvraLix.Logging;
 using EvraLix.Encryption;
 using System.Net.Sockets;
 using EvraLix.Settings;

@@ -1,4 +1,3 @@
-using EvraLix.Logging;
 
 using System;
 

@@ -1,6 +1,5 @@
 using EvraLix.Containers.EMU;
 
-using EvraLix.Logging;
 
 using EvraLix.Serialization;
 

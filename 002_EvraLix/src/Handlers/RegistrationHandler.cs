@@ -1,6 +1,5 @@
 using EvraLix.Containers;
 
-using EvraLix.Logging;
 
 using EvraLix.Registration;
 

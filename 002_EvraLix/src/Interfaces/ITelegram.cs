@@ -16,11 +16,11 @@ namespace EvraLix.Interfaces
         void HandleAnswer(ICollection<byte> answer);
 
         ITelegram NextTelegram { get; set; }
-        Action NextAction { get; }
+        Action NextAction { get; set; }
         ITelegram TimeoutTelegram { get; set; }
-        Action TimeoutAction { get; }
+        Action TimeoutAction { get; set; }
         ITelegram TelegramWrongTelegram { get; set; }
-        Action TelegramWrongAction { get; }
+        Action TelegramWrongAction { get; set; }
         Meter ActiveMeter { get; set; }
         /// <summary>
         /// Counts retries of this telegram before the timeout path is taken.

@@ -600,7 +600,7 @@ namespace EvraLix.M_BUS
 
             if (correctTelegram.First() == 0x10)
             {
-                for (var i = 1; i < 2; i++)
+                for (var i = 1; i < 3; i++)
                 {
                     chk += correctTelegram.ElementAt(i);
                 }
@@ -732,7 +732,7 @@ namespace EvraLix.M_BUS
                 var timeCoding = (vifWithoutExtension & 0x03);
                 meterDateItem.Name = TranslationManager.Instance.Translate("operatingTime") as string;
                 ParseTimeVife((byte)timeCoding, meterDateItem);
-                meterDateItem.ValueMultiplier = 1;
+                meterDateItem.ValueMultiplier = 0;
             }
             else if ((vifWithoutExtension <= 47))
             {
@@ -800,7 +800,7 @@ namespace EvraLix.M_BUS
             else if ((vifWithoutExtension <= 99))
             {
                 var exponent = (vifWithoutExtension & 0x03);
-                meterDateItem.Name = TranslationManager.Instance.Translate("temperatureDifference") as string;
+                meterDateItem.Name = TranslationManager.Instance.Translate("temperaturDifference") as string;
                 meterDateItem.UnitName = "K";
                 meterDateItem.ValueMultiplier = exponent - 3;
             }
@@ -833,16 +833,16 @@ namespace EvraLix.M_BUS
                 meterDateItem.ValueMultiplier = 0;
                 switch (dataValueType)
                 {
-                    case Containers.MBusValueType.Value2ByteInt:
+                    case MBusValueType.Value2ByteInt:
                         meterDateItem.MBusValueFormat = MBusValueFormat.DateTimeTypeG;
                         break;
-                    case Containers.MBusValueType.Value3ByteInt:
+                    case MBusValueType.Value3ByteInt:
                         meterDateItem.MBusValueFormat = MBusValueFormat.DateTimeTypeJ;
                         break;
-                    case Containers.MBusValueType.Value4ByteInt:
+                    case MBusValueType.Value4ByteInt:
                         meterDateItem.MBusValueFormat = MBusValueFormat.DateTimeTypeF;
                         break;
-                    case Containers.MBusValueType.Value6ByteInt:
+                    case MBusValueType.Value6ByteInt:
                         meterDateItem.MBusValueFormat = MBusValueFormat.DateTimeTypeI;
                         break;
                     default:
@@ -875,7 +875,7 @@ namespace EvraLix.M_BUS
                 var timeCoding = (vifWithoutExtension & 0x03);
                 meterDateItem.Name = TranslationManager.Instance.Translate("actualityDuration") as string;
                 meterDateItem.UnitName = string.Empty;
-                meterDateItem.ValueMultiplier = 1;
+                meterDateItem.ValueMultiplier = 0;
                 ParseTimeVife((byte)timeCoding, meterDateItem);
             }
             else if ((vifWithoutExtension <= 120))
@@ -1144,7 +1144,7 @@ namespace EvraLix.M_BUS
 
             if ((combinableVifValue & ~8) == 65)
             {
-                if ((combinableVifValue & 0x80) == 0x80)
+                if ((combinableVifValue & 0x08) == 0x08)
                 {
                     meterDataItem.Name += TranslationManager.Instance.Translate("upper") as string;
                 }
@@ -1158,7 +1158,7 @@ namespace EvraLix.M_BUS
 
             if ((combinableVifValue & ~13) == 66)
             {
-                var upperLower = (combinableVifValue & 0x80) == 0x80;
+                var upperLower = (combinableVifValue & 0x08) == 0x08;
                 var endBegin = (combinableVifValue & 0x1) == 0x1;
                 var lastFirst = (combinableVifValue & 0x4) == 0x4;
 
@@ -1196,7 +1196,7 @@ namespace EvraLix.M_BUS
 
             if ((combinableVifValue & ~15) == 80)
             {
-                var upperLower = (combinableVifValue & 0x80) == 0x80;
+                var upperLower = (combinableVifValue & 0x08) == 0x08;
                 var lastFirst = (combinableVifValue & 0x4) == 0x4;
                 var number = combinableVifValue & 0x3;
                 meterDataItem.Name += TranslationManager.Instance.Translate("durationOf") as string;
@@ -1225,7 +1225,7 @@ namespace EvraLix.M_BUS
                 return;
             }
 
-            if ((combinableVifValue & ~7) == 80)
+            if ((combinableVifValue & ~7) == 96)
             {
                 var lastFirst = (combinableVifValue & 0x4) == 0x4;
                 var number = combinableVifValue & 0x3;
@@ -1245,9 +1245,9 @@ namespace EvraLix.M_BUS
                 return;
             }
 
-            if ((combinableVifValue & ~4) == 72)
+            if ((combinableVifValue & ~4) == 104)
             {
-                var upperLower = (combinableVifValue & 0x40) == 0x40;
+                var upperLower = (combinableVifValue & 0x04) == 0x04;
 
                 meterDataItem.Name += TranslationManager.Instance.Translate("valueDuring") as string;
 
@@ -1283,8 +1283,6 @@ namespace EvraLix.M_BUS
 
                 var endBegin = (combinableVifValue & 0x1) == 0x1;
                 var lastFirst = (combinableVifValue & 0x4) == 0x4;
-
-                meterDataItem.Name += TranslationManager.Instance.Translate("dateOf") as string;
 
                 if (endBegin)
                 {
@@ -1480,7 +1478,7 @@ namespace EvraLix.M_BUS
             }
             else if (usedVif <= 10)
             {
-                meterDateItem.Name = TranslationManager.Instance.Translate("manufacturer") as string;
+                meterDateItem.Name = TranslationManager.Instance.Translate("Manufacturer") as string;
             }
             else if (usedVif <= 11)
             {
@@ -1552,9 +1550,13 @@ namespace EvraLix.M_BUS
             }
             else if (usedVif <= 28)
             {
-                meterDateItem.Name = TranslationManager.Instance.Translate("baudrate") as string;
+                meterDateItem.Name = TranslationManager.Instance.Translate("Baudrate") as string;
             }
             else if (usedVif <= 29)
+            {
+                meterDateItem.Name = TranslationManager.Instance.Translate("responseDelayTime") as string;
+            }
+            else if (usedVif <= 30)
             {
                 meterDateItem.Name = TranslationManager.Instance.Translate("retry") as string;
             }
@@ -1940,14 +1942,14 @@ namespace EvraLix.M_BUS
             else if (usedVif <= 99)
             {
                 var exponent = usedVif & 3;
-                meterDateItem.Name = TranslationManager.Instance.Translate("temperatureDifference") as string;
+                meterDateItem.Name = TranslationManager.Instance.Translate("temperaturDifference") as string;
                 meterDateItem.UnitName = "°F";
                 meterDateItem.ValueMultiplier = exponent - 3;
             }
             else if (usedVif <= 103)
             {
                 var exponent = usedVif & 3;
-                meterDateItem.Name = TranslationManager.Instance.Translate("flowTemperature") as string;
+                meterDateItem.Name = TranslationManager.Instance.Translate("externalTemperature") as string;
                 meterDateItem.UnitName = "°F";
                 meterDateItem.ValueMultiplier = exponent - 3;
             }

@@ -4,14 +4,14 @@ using System.Globalization;
 
 namespace EvraLix.StringHelper
 {
-    public class StringHelper
+    public static class StringHelper
     {
         /// <summary>
         /// Convert byte array to string including spaces between the hex chars
         /// </summary>
         /// <param name="byteArray">byte array which should be converted</param>
         /// <returns>String in form for example " 68 13 13 "</returns>
-        public static string ConvertToHexStringWithSpace(byte[] byteArray)
+        public static string ConvertToHexStringWithSpace(this byte[] byteArray)
         {
             string temp = "";
             foreach (int i in byteArray)

@@ -372,6 +372,7 @@ namespace EvraLix.Telegrams
           prevTelegram = startTelegram;
           prevTelegram.NextAction = meterFound;
           prevTelegram.TimeoutAction = nextPrimaryAddress;
+          prevTelegram.TelegramWrongAction = nextPrimaryAddress;
           // Each link moves to the next readout whether the meter answers, stays silent or answers
           // wrongly, so one dead address never stops the scan.
           for (int i = 1; i < 250; i++)
@@ -459,14 +460,12 @@ namespace EvraLix.Telegrams
         if (_secondaryAddressSearchPosition > 0)
         {
           _secondaryAddressSearchPosition--;
-          // This increment is not range-checked: a previous digit of '9' becomes ':', which the
-          // SecondaryAddress validator sees when the mask is applied.
-          _secondaryAddressForSearch[_secondaryAddressSearchPosition]++;
           for (int i = _secondaryAddressSearchPosition + 1; i < 8; i++)
           {
             _secondaryAddressForSearch[i] = 'F';
           }
-          SetSecondaryAddressForSearchToSecondaryAddress();
+          // The previous digit is stepped the same way, so a '9' there steps back once more.
+          SecondarySearchIncrementAddress();
         }
         else
         {
@@ -721,9 +720,9 @@ namespace EvraLix.Telegrams
         _lastIncomingTelegramState = MBusHelper.CheckIncommingTelegram(_receivenData);
         switch (_lastIncomingTelegramState)
         {
-          case MBusTelegramState.TelegramAck:
-          case MBusTelegramState.TelegramHeaderCorrect:
-          case MBusTelegramState.TelegramLongHeader:
+          case MBusTelegramState.TelegramIsAck:
+          case MBusTelegramState.TelegramIsShortTelegram:
+          case MBusTelegramState.TelegramIsLongTelegram:
             if (ActiveMeter != null)
             {
               ActiveMeter.ReadoutState = MeterReadoutState.MeterReadoutStateSuccess;

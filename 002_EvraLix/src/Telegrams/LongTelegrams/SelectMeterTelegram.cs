@@ -4,7 +4,6 @@ using EvraLix.Interfaces;
 using EvraLix.Translation;
 using System.Windows;
 using EvraLix.M_BUS;
-using EvraLix.Molly;
 
 namespace EvraLix.Telegrams.LongTelegrams
 {

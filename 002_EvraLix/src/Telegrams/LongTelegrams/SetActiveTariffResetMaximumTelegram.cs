@@ -3,7 +3,6 @@ using EvraLix.Interfaces;
 using EvraLix.Containers;
 using System.Windows;
 using EvraLix.Exceptions;
-using EvraLix.Molly;
 
 namespace EvraLix.Telegrams.LongTelegrams
 {

@@ -6,7 +6,6 @@ using EvraLix.M_BUS;
 using System.Windows;
 using EvraLix.Exceptions;
 using EvraLix.Translation;
-using EvraLix.Molly;
 
 namespace EvraLix.Telegrams.LongTelegrams
 {

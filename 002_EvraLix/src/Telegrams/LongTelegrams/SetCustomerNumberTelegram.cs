@@ -5,7 +5,6 @@ using EvraLix.Containers;
 using System.Windows;
 using EvraLix.Exceptions;
 using EvraLix.Translation;
-using EvraLix.Molly;
 using EvraLix.M_BUS;
 using System.Globalization;
 

@@ -5,7 +5,6 @@ using EvraLix.Containers;
 using EvraLix.M_BUS;
 using System.Windows;
 using EvraLix.Exceptions;
-using EvraLix.Molly;
 
 namespace EvraLix.Telegrams.LongTelegrams
 {

@@ -7,7 +7,6 @@ using EvraLix.M_BUS;
 using System.Windows;
 using EvraLix.Handlers;
 using EvraLix.Exceptions;
-using EvraLix.Molly;
 
 namespace EvraLix.Telegrams.LongTelegrams
 {

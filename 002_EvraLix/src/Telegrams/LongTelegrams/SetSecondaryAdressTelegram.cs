@@ -4,7 +4,6 @@ using EvraLix.Interfaces;
 using EvraLix.Containers;
 using System.Windows;
 using EvraLix.Exceptions;
-using EvraLix.Molly;
 using EvraLix.M_BUS;
 using System.Globalization;
 
