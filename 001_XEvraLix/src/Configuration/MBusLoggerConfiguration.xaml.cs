@@ -13,13 +13,14 @@ namespace XEvraLix.Configuration
     public partial class MBusLoggerConfiguration : UserControl, IXConfiguration
     {
         /// <summary>
-        /// Shows the saved logger address and port as text.
+        /// Shows the saved logger address, port and admin password as text.
         /// </summary>
         public MBusLoggerConfiguration()
         {
             this.InitializeComponent();
             this.tbLoggerAddr.Text = GlobalSettings.Default.LoggerAddress;
             this.tbLoggerPort.Text = GlobalSettings.Default.LoggerPort;
+            this.tbAdminPassword.Text = GlobalSettings.Default.LoggerAdminPwd;
           
             // hide information box if not in emulator mode
             if (App.ApplicationType != AppType.AppTypeEmu)
@@ -34,6 +35,7 @@ namespace XEvraLix.Configuration
             // Stored as entered, with no check of address or port format.
             GlobalSettings.Default.LoggerAddress = this.tbLoggerAddr.Text;
             GlobalSettings.Default.LoggerPort = this.tbLoggerPort.Text;
+            GlobalSettings.Default.LoggerAdminPwd = this.tbAdminPassword.Text;
         }
 
         private void Hyperlink_RequestNavigate(object sender, RequestNavigateEventArgs e)

@@ -7,10 +7,8 @@ using EvraLix.Interfaces;
 using EvraLix.Telegrams.LongTelegrams;
 using EvraLix.Containers;
 using EvraLix.Serialization;
-using EvraLix.Helpers;
 using EvraLix.ExternalCommunications;
 using EvraLix.Translation;
-using static EvraLix.Telegrams.LongTelegrams.IntervalTelegrams.IPv4ConfigTelegram;
 
 namespace XEvraLix.TelegramsControls
 {

@@ -54,7 +54,7 @@ namespace XEvraLix.TelegramsControls
             // panels and writes the same type back.
             if (Handler.SelectedUserTelegram != null)
             {
-                if (Handler.SelectedUserTelegram.TelegrammType == TelegrammTypeEnum.LongTelegram)
+                if (Handler.SelectedUserTelegram.TelegrammType == TelegrammTypeEnum.LongFrame)
                 {
                     cbTelegramType.SelectedIndex = 1;
                 }
@@ -126,7 +126,7 @@ namespace XEvraLix.TelegramsControls
 
             Handler.SelectedUserTelegram = newTelegram;
             cbUserTelegrams.SelectedItem = newTelegram;
-            newTelegram.TelegrammType = TelegrammTypeEnum.LongTelegram;
+            newTelegram.TelegrammType = TelegrammTypeEnum.LongFrame;
             TelegramHandler.Instance.Telegrams.Add(newTelegram);
 
             // The selection events ran before the type was set to long, so this call brings the
@@ -167,11 +167,11 @@ namespace XEvraLix.TelegramsControls
             {
                 if (cbTelegramType.SelectedIndex == 0)
                 {
-                    Handler.SelectedUserTelegram.TelegrammType = TelegrammTypeEnum.ShortTelegram;
+                    Handler.SelectedUserTelegram.TelegrammType = TelegrammTypeEnum.ShortFrame;
                 }
                 else
                 {
-                    Handler.SelectedUserTelegram.TelegrammType = TelegrammTypeEnum.LongTelegram;
+                    Handler.SelectedUserTelegram.TelegrammType = TelegrammTypeEnum.LongFrame;
                 }
             }
         }
@@ -210,7 +210,7 @@ namespace XEvraLix.TelegramsControls
                 return;
             }
 
-            if (Handler.SelectedUserTelegram.TelegrammType == TelegrammTypeEnum.ShortTelegram)
+            if (Handler.SelectedUserTelegram.TelegrammType == TelegrammTypeEnum.ShortFrame)
             {
                 cbTelegramType.SelectedIndex = 0;
             }
