@@ -104,6 +104,7 @@ namespace XEvraLix
 
         private void bSearch_Click(object sender, RoutedEventArgs e)
         {
+            Handler.AddressingMode = (MBusAddressingMode)cbAddressingMode.SelectedIndex;
             Handler.SearchMeters();
         }
 
@@ -140,6 +141,7 @@ namespace XEvraLix
 
         private void bSend_Click(object sender, RoutedEventArgs e)
         {
+            Handler.AddressingMode = (MBusAddressingMode)cbAddressingMode.SelectedIndex;
             ITelegram telegram = lbTelegrams.SelectedItem as ITelegram;
             if (telegram != null)
             {

@@ -106,13 +106,13 @@ namespace EvraLix.Tests
         [Fact]
         public void TimeoutTaskTimesOutUnlessKilledAndStartsAgainWhenDeferred()
         {
-            var meter = new Meter { Baudrate = 9600 };   // 330 bits at 9600 baud + 500 ms = 534 ms
+            var meter = new Meter { Baudrate = 300 };    // 330 bits at 300 baud + 500 ms = 1100 + 500 ms
 
             var timeout = new TimeoutTask(meter);
             var watch = Stopwatch.StartNew();
             timeout.CheckTimeout();
             Assert.True(timeout.TimeoutOccurs);
-            Assert.InRange(watch.ElapsedMilliseconds, 500, 3000);
+            Assert.InRange(watch.ElapsedMilliseconds, 1500, 4000);
 
             var killed = new TimeoutTask(meter);
             Task waiting = Task.Run(() => killed.CheckTimeout());
@@ -129,7 +129,7 @@ namespace EvraLix.Tests
             Assert.False(waiting.Wait(300));
             waiting.Wait();
             Assert.True(deferred.TimeoutOccurs);
-            Assert.True(watch.ElapsedMilliseconds >= 900);
+            Assert.True(watch.ElapsedMilliseconds >= 1900);
         }
     }
 }

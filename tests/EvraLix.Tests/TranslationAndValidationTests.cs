@@ -1,5 +1,3 @@
-using System;
-using System.Globalization;
 using EvraLix.M_BUS;
 using EvraLix.Translation;
 using Xunit;
@@ -17,23 +15,14 @@ namespace EvraLix.Tests
             Assert.Equal("noSuchKey", manager.Translate("noSuchKey"));
 
             ITranslationProvider provider = manager.TranslationProvider;
-            CultureInfo culture = manager.CurrentLanguage;
-            int changes = 0;
-            EventHandler counter = (sender, args) => changes++;
-            manager.LanguageChanged += counter;
             try
             {
                 manager.TranslationProvider = null;
                 Assert.Equal("meter", manager.Translate("meter"));
-                manager.CurrentLanguage = new CultureInfo("de");
-                Assert.Equal("de", CultureInfo.CurrentUICulture.Name);
-                Assert.Equal(1, changes);
             }
             finally
             {
-                manager.LanguageChanged -= counter;
                 manager.TranslationProvider = provider;
-                manager.CurrentLanguage = culture;
             }
         }
 

@@ -15,26 +15,7 @@ namespace EvraLix.Telegrams
     /// </summary>
     public class UserTelegram : Telegram, ILongFrame, IShortFrame
     {
-        public UserTelegram()
-        {
-            Data = new List<MBusData>();
-        }
-
-        public string Name { get; set; }
-
-        public string Description
-        {
-            get { return TranslationManager.Instance.Translate("userTelegrams") as string; }
-        }
-
-        public TelegrammTypeEnum TelegrammType { get; set; }
-
-        public byte CField { get; set; }
-
-        public byte CIField { get; set; }
-
-        public List<MBusData> Data { get; set; }
-
+        #region public properties
         /// <summary>
         /// CField as hex text for the editor; text that is not exactly one hex byte throws.
         /// </summary>
@@ -75,11 +56,37 @@ namespace EvraLix.Telegrams
                 Data[0].Data = StringHelper.StringHelper.ConvertHexStringWithSpaceToByteArray(value);
             }
         }
+        #endregion
+
+        #region constructor
+        public UserTelegram()
+        {
+            Data = new List<MBusData>();
+        }
+        #endregion
+
+        #region ITelegram interface
+        public string Name { get; set; }
+
+        public string Description
+        {
+            get { return TranslationManager.Instance.TranslationProvider.Translate("userTelegrams") as string; }
+        }
+
+        public TelegrammTypeEnum TelegrammType { get; set; }
+
+        public byte CField { get; set; }
+
+        public byte CIField { get; set; }
 
         public UIElement GetUserControl()
         {
             return null;
         }
+        #endregion
+
+        #region ILongFrame inteface
+        public List<MBusData> Data { get; set; }
 
         public bool ExecuteAndValidate()
         {
@@ -89,5 +96,6 @@ namespace EvraLix.Telegrams
         public void HandleAnswer(ICollection<byte> answer)
         {
         }
+        #endregion
     }
 }

@@ -1,6 +1,4 @@
 using System;
-using System.Globalization;
-using System.Threading;
 
 namespace EvraLix.Translation
 {
@@ -26,19 +24,6 @@ namespace EvraLix.Translation
         }
 
         public ITranslationProvider TranslationProvider { get; set; }
-
-        public CultureInfo CurrentLanguage
-        {
-            get { return Thread.CurrentThread.CurrentUICulture; }
-            set
-            {
-                Thread.CurrentThread.CurrentUICulture = value;
-                if (LanguageChanged != null)
-                {
-                    LanguageChanged(this, EventArgs.Empty);
-                }
-            }
-        }
 
         /// <summary>
         /// Returns the key itself when there is no provider or no text, so callers can always

@@ -18,6 +18,7 @@ namespace EvraLix.Telegrams.LongTelegrams
     /// </summary>
     public class ReadDataloggerP2Telegram : Telegram, ILongFrame
     {
+        #region private class fields
         private const byte _cField = 0x7B;          // the answer carries the entry
         private const TelegrammTypeEnum _telegramType = TelegrammTypeEnum.LongFrame;
         private const byte _ciField = 0x51;
@@ -31,7 +32,29 @@ namespace EvraLix.Telegrams.LongTelegrams
         private readonly ICollection<ReadoutMeter> _readoutList;
         private string _dataloggerAddress;
         private string _exportFolder;
+        #endregion
 
+        #region public properties
+        /// <summary>
+        /// The entry index entered by the user; a refused value throws with the validator's text
+        /// and keeps the old one. Until one is entered, the meter's CurrentIndex is read.
+        /// </summary>
+        public string DataloggerAddress
+        {
+            get { return _dataloggerAddress; }
+            set
+            {
+                string error;
+                if (!MBusValidator.ValidateDataloggerIndex(value, out error))
+                {
+                    throw new Exception(error);
+                }
+                _dataloggerAddress = value;
+            }
+        }
+        #endregion
+
+        #region constructor
         public ReadDataloggerP2Telegram(ICollection<ReadoutMeter> list)
         {
             _readoutList = list;
@@ -46,15 +69,17 @@ namespace EvraLix.Telegrams.LongTelegrams
             _telegramUI = _userControl as ITelegramUI;
             _telegramUI.SetTelegramServiceHandler(this);
         }
+        #endregion
 
+        #region ITelegram interface
         public string Name
         {
-            get { return TranslationManager.Instance.Translate("readDataloggerP2") as string; }
+            get { return TranslationManager.Instance.TranslationProvider.Translate("readDataloggerP2") as string; }
         }
 
         public string Description
         {
-            get { return TranslationManager.Instance.Translate("readDataloggerDescriptionP2") as string; }
+            get { return TranslationManager.Instance.TranslationProvider.Translate("readDataloggerDescriptionP2") as string; }
         }
 
         public byte CField
@@ -72,32 +97,16 @@ namespace EvraLix.Telegrams.LongTelegrams
             get { return _telegramType; }
         }
 
-        public List<MBusData> Data
-        {
-            get { return _mbusData; }
-        }
-
         public UIElement GetUserControl()
         {
             return _userControl;
         }
+        #endregion
 
-        /// <summary>
-        /// The entry index entered by the user; a refused value throws with the validator's text
-        /// and keeps the old one. Until one is entered, the meter's CurrentIndex is read.
-        /// </summary>
-        public string DataloggerAddress
+        #region ILongFrame inteface
+        public List<MBusData> Data
         {
-            get { return _dataloggerAddress; }
-            set
-            {
-                string error;
-                if (!MBusValidator.ValidateDataloggerIndex(value, out error))
-                {
-                    throw new Exception(error);
-                }
-                _dataloggerAddress = value;
-            }
+            get { return _mbusData; }
         }
 
         /// <summary>
@@ -134,9 +143,9 @@ namespace EvraLix.Telegrams.LongTelegrams
             }
             readoutMeter.IsDataloggerReadout = true;
             List<MeterDataItem> items = readoutMeter.MeterData.First().MeterDataItems.ToList();
-            if (items.Count == DataloggerItemCount)
+            if (items.Count == DataloggerItemCount && !UpdateIndices(readoutMeter.Meter, items))
             {
-                UpdateIndices(readoutMeter.Meter, items);
+                return;
             }
             _readoutList.Add(readoutMeter);
             if (_exportFolder != null)
@@ -145,7 +154,11 @@ namespace EvraLix.Telegrams.LongTelegrams
             }
         }
 
-        private static void UpdateIndices(Meter meter, List<MeterDataItem> items)
+        /// <summary>
+        /// Moves the meter's indices; false for an entry of a run to a date that is older than
+        /// the date, which is not listed.
+        /// </summary>
+        private static bool UpdateIndices(Meter meter, List<MeterDataItem> items)
         {
             MeterDataItem indexItem = items[EntryIndexItem];
             int entryIndex = (int)indexItem.MBusValue.GetValueAsInt(indexItem.ValueMultiplier);
@@ -174,15 +187,19 @@ namespace EvraLix.Telegrams.LongTelegrams
                 meter.CurrentIndex = entryIndex;
             }
 
-            // A run to a date reads down from StartIndex 1 until an entry older than the date arrives.
+            // A run to a date reads down from StartIndex 1 until an entry older than the date arrives;
+            // that entry ends the range, and neither it nor the handler's repeat of it is listed.
             DateTime entryTime;
-            if (meter.StartIndex == 1
+            if ((meter.StartIndex == 1 || entryIndex == meter.StartIndex)
                 && TelegramHandler.Instance.readoutMethod == TelegramHandler.ReadoutMethod.ReadToDate
                 && DateTime.TryParse(items[TimeStampItem].Value, out entryTime)
                 && entryTime < TelegramHandler.Instance.DateTime)
             {
                 meter.StartIndex = entryIndex;
+                return false;
             }
+            return true;
         }
+        #endregion
     }
 }

@@ -15,6 +15,7 @@ namespace EvraLix.Telegrams.LongTelegrams
     /// </summary>
     public class ReadDataloggerTelegram : Telegram, ILongFrame
     {
+        #region private class fields
         private const byte _cField = 0x7B;          // the answer carries the entry
         private const TelegrammTypeEnum _telegramType = TelegrammTypeEnum.LongFrame;
         private const byte _ciField = 0x51;
@@ -23,7 +24,13 @@ namespace EvraLix.Telegrams.LongTelegrams
         private readonly ITelegramUI _telegramUI;
         private readonly List<MBusData> _mbusData;
         private readonly ICollection<ReadoutMeter> _readoutList;
+        #endregion
 
+        #region public properties
+        public DateTime DateAndTime { get; set; }
+        #endregion
+
+        #region constructor
         public ReadDataloggerTelegram(ICollection<ReadoutMeter> list, UIElement ui)
         {
             _readoutList = list;
@@ -34,17 +41,17 @@ namespace EvraLix.Telegrams.LongTelegrams
             _mbusData = new List<MBusData>();
             NextTelegram = null;
         }
+        #endregion
 
-        public DateTime DateAndTime { get; set; }
-
+        #region ITelegram interface
         public string Name
         {
-            get { return TranslationManager.Instance.Translate("readDatalogger") as string; }
+            get { return TranslationManager.Instance.TranslationProvider.Translate("readDatalogger") as string; }
         }
 
         public string Description
         {
-            get { return TranslationManager.Instance.Translate("readDataloggerDescription") as string; }
+            get { return TranslationManager.Instance.TranslationProvider.Translate("readDataloggerDescription") as string; }
         }
 
         public byte CField
@@ -62,14 +69,16 @@ namespace EvraLix.Telegrams.LongTelegrams
             get { return _telegramType; }
         }
 
-        public List<MBusData> Data
-        {
-            get { return _mbusData; }
-        }
-
         public UIElement GetUserControl()
         {
             return _userControl;
+        }
+        #endregion
+
+        #region ILongFrame inteface
+        public List<MBusData> Data
+        {
+            get { return _mbusData; }
         }
 
         public bool ExecuteAndValidate()
@@ -97,5 +106,6 @@ namespace EvraLix.Telegrams.LongTelegrams
                 _readoutList.Add(readoutMeter);
             }
         }
+        #endregion
     }
 }

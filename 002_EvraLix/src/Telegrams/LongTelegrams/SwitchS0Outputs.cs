@@ -11,6 +11,7 @@ namespace EvraLix.Telegrams.LongTelegrams
     /// </summary>
     public class SwitchS0Outputs : Telegram, ILongFrame
     {
+        #region private class fields
         private const byte _cField = 0x73;
         private const TelegrammTypeEnum _telegramType = TelegrammTypeEnum.LongFrame;
         private const byte _ciField = 0x51;
@@ -18,7 +19,16 @@ namespace EvraLix.Telegrams.LongTelegrams
         private readonly UIElement _userControl;
         private readonly ITelegramUI _telegramUI;
         private readonly List<MBusData> _mbusData;
+        #endregion
 
+        #region public properties
+        public S0State S0Output1 { get; set; }
+        public S0State S0Output2 { get; set; }
+        public S0State S0Output3 { get; set; }
+        public S0State S0Output4 { get; set; }
+        #endregion
+
+        #region constructor
         public SwitchS0Outputs(UIElement ui)
         {
             _userControl = ui;
@@ -28,20 +38,17 @@ namespace EvraLix.Telegrams.LongTelegrams
             _mbusData = new List<MBusData>();
             NextTelegram = null;
         }
+        #endregion
 
-        public S0State S0Output1 { get; set; }
-        public S0State S0Output2 { get; set; }
-        public S0State S0Output3 { get; set; }
-        public S0State S0Output4 { get; set; }
-
+        #region ITelegram interface
         public string Name
         {
-            get { return TranslationManager.Instance.Translate("switchS0Outputs") as string; }
+            get { return TranslationManager.Instance.TranslationProvider.Translate("switchS0Outputs") as string; }
         }
 
         public string Description
         {
-            get { return TranslationManager.Instance.Translate("switchS0OutputsDescription") as string; }
+            get { return TranslationManager.Instance.TranslationProvider.Translate("switchS0OutputsDescription") as string; }
         }
 
         public byte CField
@@ -59,14 +66,16 @@ namespace EvraLix.Telegrams.LongTelegrams
             get { return _telegramType; }
         }
 
-        public List<MBusData> Data
-        {
-            get { return _mbusData; }
-        }
-
         public UIElement GetUserControl()
         {
             return _userControl;
+        }
+        #endregion
+
+        #region ILongFrame inteface
+        public List<MBusData> Data
+        {
+            get { return _mbusData; }
         }
 
         /// <summary>
@@ -91,5 +100,6 @@ namespace EvraLix.Telegrams.LongTelegrams
         public void HandleAnswer(ICollection<byte> answer)
         {
         }
+        #endregion
     }
 }

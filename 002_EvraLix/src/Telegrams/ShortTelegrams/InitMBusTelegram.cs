@@ -10,17 +10,20 @@ namespace EvraLix.Telegrams.ShortTelegrams
     /// </summary>
     public class InitMBusTelegram : Telegram, IShortFrame
     {
+        #region private class fields
         private const byte _cField = 0x40;          // SND_NKE
         private const TelegrammTypeEnum _telegramType = TelegrammTypeEnum.ShortFrame;
+        #endregion
 
+        #region ITelegram interface
         public string Name
         {
-            get { return TranslationManager.Instance.Translate("initMBus") as string; }
+            get { return TranslationManager.Instance.TranslationProvider.Translate("initMBus") as string; }
         }
 
         public string Description
         {
-            get { return TranslationManager.Instance.Translate("initMBusDescription") as string; }
+            get { return TranslationManager.Instance.TranslationProvider.Translate("initMBusDescription") as string; }
         }
 
         public byte CField
@@ -37,7 +40,9 @@ namespace EvraLix.Telegrams.ShortTelegrams
         {
             return null;
         }
+        #endregion
 
+        #region IShortFrame interface
         public bool ExecuteAndValidate()
         {
             return true;
@@ -46,5 +51,6 @@ namespace EvraLix.Telegrams.ShortTelegrams
         public void HandleAnswer(ICollection<byte> answer)
         {
         }
+        #endregion
     }
 }

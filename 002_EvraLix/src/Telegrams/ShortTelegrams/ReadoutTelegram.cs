@@ -14,24 +14,29 @@ namespace EvraLix.Telegrams.ShortTelegrams
     /// </summary>
     public class ReadoutTelegram : Telegram, IShortFrame
     {
+        #region private class fields
         private const byte _cField = 0x7B;          // REQ_UD2
         private const TelegrammTypeEnum _telegramType = TelegrammTypeEnum.ShortFrame;
         private readonly ICollection<ReadoutMeter> _readoutList;
         private string _exportFolder;
+        #endregion
 
+        #region constructor
         public ReadoutTelegram(ICollection<ReadoutMeter> list)
         {
             _readoutList = list;
         }
+        #endregion
 
+        #region ITelegram interface
         public string Name
         {
-            get { return TranslationManager.Instance.Translate("readoutMeter") as string; }
+            get { return TranslationManager.Instance.TranslationProvider.Translate("readoutMeter") as string; }
         }
 
         public string Description
         {
-            get { return TranslationManager.Instance.Translate("readoutMeterDescription") as string; }
+            get { return TranslationManager.Instance.TranslationProvider.Translate("readoutMeterDescription") as string; }
         }
 
         public byte CField
@@ -48,7 +53,9 @@ namespace EvraLix.Telegrams.ShortTelegrams
         {
             return null;
         }
+        #endregion
 
+        #region IShortFrame interface
         /// <summary>
         /// From now on each decoded readout is also written to a CSV file in this folder.
         /// </summary>
@@ -91,5 +98,6 @@ namespace EvraLix.Telegrams.ShortTelegrams
             readoutMeter.MeterData.First().MeterDataItems = items;
             return readoutMeter;
         }
+        #endregion
     }
 }
