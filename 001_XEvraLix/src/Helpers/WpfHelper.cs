@@ -22,7 +22,7 @@ namespace XEvraLix.Helpers
         {
             // This resets every property that the error style sets, including clearing the
             // tooltip.
-            textBox.BorderBrush = null;
+            textBox.ClearValue(TextBox.BorderBrushProperty);
             textBox.BorderThickness = new Thickness(1);
             textBox.ToolTip = null;
         }

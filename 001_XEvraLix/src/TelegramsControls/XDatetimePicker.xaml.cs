@@ -47,6 +47,11 @@ namespace XEvraLix.TelegramsControls
         /// </summary>
         public bool ValidateUI()
         {
+            // A cleared field gives no date to set.
+            if (!dlDatePicker.SelectedDate.HasValue || !dlTimeUpDown.Value.HasValue)
+            {
+                return false;
+            }
             DateTime dt = new DateTime(dlDatePicker.SelectedDate.Value.Year, dlDatePicker.SelectedDate.Value.Month,
             dlDatePicker.SelectedDate.Value.Day, dlTimeUpDown.Value.Value.Hour, dlTimeUpDown.Value.Value.Minute, 0);
 

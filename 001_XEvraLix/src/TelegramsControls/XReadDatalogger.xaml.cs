@@ -36,6 +36,10 @@ namespace XEvraLix.TelegramsControls
 
         public bool ValidateUI()
         {
+            if (!datePicker.SelectedDate.HasValue || !timeUpDown.Value.HasValue)
+            {
+                return false;
+            }
             // Seconds are dropped and the value is marked local. For example, 14:37:52 is stored
             // as 14:37:00.
             DateTime dt = new DateTime(datePicker.SelectedDate.Value.Year, datePicker.SelectedDate.Value.Month,

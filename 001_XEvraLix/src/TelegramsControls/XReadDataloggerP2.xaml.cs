@@ -10,6 +10,7 @@ namespace XEvraLix.TelegramsControls
     {
 
         private ReadDataloggerP2Telegram _serviceHandler;
+        private bool _isInputRefused;
         public XReadDataloggerP2()
         {
 
@@ -39,11 +40,13 @@ namespace XEvraLix.TelegramsControls
                     // style and message, and the binding never sees the exception. This runs on
                     // every keystroke.
                     _serviceHandler.DataloggerAddress = value;
+                    _isInputRefused = false;
                     Helpers.WpfHelper.SetNormalStyleToTextbox(tbDataloggerAddress);
                 }
                 catch (System.Exception exception)
                 {
                     var resources = Resources.Values;
+                    _isInputRefused = true;
 
                     // Notice an error in in the customer view.
                     Helpers.WpfHelper.SetErrorStyleToTextbox(tbDataloggerAddress, exception.Message);
@@ -65,7 +68,8 @@ namespace XEvraLix.TelegramsControls
             tbDataloggerAddress.Dispatcher.Invoke(
                 new Action(() => hasError = System.Windows.Controls.Validation.GetHasError(tbDataloggerAddress))
             );
-            if (hasError == true)
+            // A refused entry leaves the telegram's old index, so it must not be read.
+            if (hasError == true || _isInputRefused)
             {
                 return false;
             }

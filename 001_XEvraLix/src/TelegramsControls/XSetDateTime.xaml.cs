@@ -51,7 +51,11 @@ namespace XEvraLix.TelegramsControls
         {
             DateTime tmp;
             // The date comes from the picker and the hour and minute from the time control, with
-            // seconds forced to 0. Both .Value reads need a selection in each control.
+            // seconds forced to 0. A cleared control gives no date to send.
+            if (!datePicker.SelectedDate.HasValue || !timeUpDown.Value.HasValue)
+            {
+                return false;
+            }
             tmp = new DateTime(datePicker.SelectedDate.Value.Year, datePicker.SelectedDate.Value.Month, datePicker.SelectedDate.Value.Day, timeUpDown.Value.Value.Hour, timeUpDown.Value.Value.Minute, 0);
             // The Kind is Unspecified, so the value is treated as local time. For example, 12:30
             // at UTC+1 becomes 11:30 UTC.

@@ -25,12 +25,13 @@ namespace XEvraLix.TelegramsControls
         {
             InitializeComponent();
             DataContext = this;
-            UpdateDetailsVisibility();
             // Index 0 is short and index 1 is long; every SelectedIndex test in this window relies
             // on that order.
             cbTelegramType.Items.Clear();
             cbTelegramType.Items.Add(TranslationManager.Instance.Translate("shortText"));
             cbTelegramType.Items.Add(TranslationManager.Instance.Translate("longText")); 
+            // Only now can the type box take the selected telegram's index.
+            UpdateDetailsVisibility();
         }
 
         /// <summary>
@@ -50,8 +51,8 @@ namespace XEvraLix.TelegramsControls
                 Height = 550;
             }
 
-            // Setting SelectedIndex raises cbTelegramType_SelectionChanged, which updates the
-            // panels and writes the same type back.
+            // A changed SelectedIndex raises cbTelegramType_SelectionChanged, which writes the same
+            // type back; an unchanged one raises nothing, so the panels are updated here.
             if (Handler.SelectedUserTelegram != null)
             {
                 if (Handler.SelectedUserTelegram.TelegrammType == TelegrammTypeEnum.LongFrame)
@@ -62,7 +63,7 @@ namespace XEvraLix.TelegramsControls
                 {
                     cbTelegramType.SelectedIndex = 0;
                 }
-
+                UpdateShortLongTelegramStuff();
             }
 
 
