@@ -30,7 +30,7 @@ namespace XEvraLix
         public MainWindow()
         {
             Handler.Meters = MetersSerializer.LoadMeters();
-            ((INotifyCollectionChanged)Handler.Meters).CollectionChanged += (sender, e) => MetersSerializer.ExportMeters(Handler.Meters);
+            ((INotifyCollectionChanged)Handler.Meters).CollectionChanged += (sender, e) => ExportMeters();
 
             Handler.AddTelegram(new ReadoutTelegram(Handler.MetersDataList));
             Handler.AddTelegram(new InitMBusTelegram());
@@ -230,8 +230,23 @@ namespace XEvraLix
 
         private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
-            MetersSerializer.ExportMeters(Handler.Meters);
+            ExportMeters();
             Handler.Close();
+        }
+
+        /// <summary>
+        /// A failed save is shown, as in the other windows.
+        /// </summary>
+        private void ExportMeters()
+        {
+            try
+            {
+                MetersSerializer.ExportMeters(Handler.Meters);
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message);
+            }
         }
     }
 }

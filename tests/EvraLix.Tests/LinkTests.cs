@@ -9,6 +9,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using EvraLix.Containers;
 using EvraLix.Events;
+using EvraLix.Exceptions;
 using EvraLix.ExternalCommunications;
 using EvraLix.Registration;
 using EvraLix.Settings;
@@ -54,6 +55,9 @@ namespace EvraLix.Tests
                         count += stream.Read(buffer, count, buffer.Length - count);
                     }
                     Assert.Equal(request, buffer.Take(count));
+
+                    // a frame the logger cannot take is refused, not dropped
+                    Assert.Throws<TelegramInputException>(() => logger.SendData(new byte[256]));
                 }
             }
             finally

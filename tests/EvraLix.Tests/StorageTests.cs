@@ -1,9 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using EvraLix.Containers;
+using EvraLix.Containers.EMU;
 using EvraLix.Framework;
 using EvraLix.Handlers;
 using EvraLix.Serialization;
@@ -53,6 +55,45 @@ namespace EvraLix.Tests
             Assert.Equal("8765ABCD", loaded.SecondaryAddress);
             Assert.Equal(9600, loaded.Baudrate);
             Assert.Equal("Water", loaded.Medium.Name);
+
+            // a damaged file loads as empty but is kept beside itself before the next save
+            string file = TestSetup.StoredFile("meters.xml");
+            File.WriteAllText(file, "<damaged");
+            Assert.Empty(MetersSerializer.LoadMeters());
+            MetersSerializer.ExportMeters(new ThreadSafeObservableCollection<Meter> { meter });
+            Assert.Equal("<damaged", File.ReadAllText(file + ".bak"));
+
+            // a failed write reaches the caller
+            File.Delete(file);
+            Directory.CreateDirectory(file);
+            try
+            {
+                Assert.ThrowsAny<Exception>(() => MetersSerializer.ExportMeters(new ThreadSafeObservableCollection<Meter> { meter }));
+            }
+            finally
+            {
+                Directory.Delete(file);
+            }
+        }
+
+        [Fact]
+        public void StoredShortSetsGetParametersOfTheirOwn()
+        {
+            var shortSets = new ThreadSafeObservableCollection<AllaLix> { new AllaLix { Name = "One" }, new AllaLix { Name = "Two" } };
+            ParameterSetSerializer.ExportParameterSets(shortSets);
+            try
+            {
+                var handler = (ParameterHandler)Activator.CreateInstance(typeof(ParameterHandler), true);
+
+                AllaLix one = handler.ParameterSets.First(), two = handler.ParameterSets.Last();
+                Assert.Equal(EmuBaseParameter.GetAll().Count, one.Parameters.Count);
+                one.Parameters.First().IsActive = true;
+                Assert.False(two.Parameters.First().IsActive);
+            }
+            finally
+            {
+                File.Delete(TestSetup.StoredFile("emuParameters.xml"));
+            }
         }
 
         [Fact]

@@ -149,6 +149,14 @@ namespace EvraLix.Tests
             Assert.Equal(3, entryLines.Length);
             Assert.EndsWith("Active energy Tarif 0 [Wh];Date and time;", entryLines[0]);
             Assert.EndsWith(";12345;" + ReadingTime + ";", entryLines[2]);
+
+            // two data blocks: one head line with the columns of both
+            list.Single().MeterData.Add(list.Single().MeterData.Single());
+            string twoBlocksFile = Path.Combine(folder, "two-blocks.csv");
+            list.Single().ExportDataloggerEntry(twoBlocksFile);
+            string[] twoBlocksLines = File.ReadAllLines(twoBlocksFile, Encoding.Unicode);
+            Assert.Equal(2, twoBlocksLines.Length);
+            Assert.Equal(twoBlocksLines[0].Split(';').Length, twoBlocksLines[1].Split(';').Length);
         }
     }
 }

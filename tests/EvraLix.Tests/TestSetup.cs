@@ -28,6 +28,14 @@ namespace EvraLix.Tests
         }
 
         /// <summary>
+        /// Where the library stores a file of the given name.
+        /// </summary>
+        internal static string StoredFile(string fileName)
+        {
+            return Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + "\\Contoso_Metering\\MB-Connect\\" + fileName;
+        }
+
+        /// <summary>
         /// A long frame: 68 L L 68, the body from the C-field on, checksum, 16.
         /// </summary>
         internal static List<byte> LongFrame(params byte[] body)

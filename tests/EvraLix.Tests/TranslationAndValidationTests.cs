@@ -1,3 +1,4 @@
+using System.Resources;
 using EvraLix.M_BUS;
 using EvraLix.Translation;
 using Xunit;
@@ -13,6 +14,8 @@ namespace EvraLix.Tests
             Assert.Equal("Meter", manager.Translate("meter"));
             Assert.Equal("Baud rate", manager.TranslationProvider.Translate("Baudrate"));
             Assert.Equal("noSuchKey", manager.Translate("noSuchKey"));
+            // the texts come from the assembly handed in
+            Assert.Throws<MissingManifestResourceException>(() => new ResxTranslationProvider("EvraLix.Translation.Resources", typeof(TestSetup).Assembly).Translate("meter"));
 
             ITranslationProvider provider = manager.TranslationProvider;
             try

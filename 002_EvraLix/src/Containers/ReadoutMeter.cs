@@ -146,8 +146,8 @@ namespace EvraLix.Containers
                             }
                             headLine += ";";
                         }
-                        file.WriteLine( headLine );
                     }
+                    file.WriteLine( headLine );
 
 
                 }

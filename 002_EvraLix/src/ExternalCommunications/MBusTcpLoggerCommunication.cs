@@ -74,6 +74,10 @@ namespace EvraLix.ExternalCommunications
                 _dateToSend = cryptDataList;
                 _sendDataToLogger = true;
             }
+            else
+            {
+                throw new EvraLix.Exceptions.TelegramInputException( TranslationManager.Instance.Translate( "bufferTooLong" ) as string );
+            }
             string cryptedDataStr = _dateToSend.ToArray( ).ConvertToHexStringWithSpace( );
         }
 

@@ -98,9 +98,9 @@ namespace EvraLix.Handlers
                 {
                     for (int i = parmSet.Parameters.Count(); i < refParmSet.Parameters.Count(); i++)
                     {
-                        // The appended objects are the reference set's instances, inactive unless
-                        // InitParameterSet activates them.
-                        EmuParameter parameter = refParmSet.Parameters.ElementAt(i);
+                        // Each set gets its own inactive entry for the reference set's base
+                        // parameter, so activating it in one set leaves the others alone.
+                        EmuParameter parameter = new EmuParameter { BaseParameter = refParmSet.Parameters.ElementAt(i).BaseParameter };
                         parmSet.Parameters.Add(parameter);
                     }
                 }

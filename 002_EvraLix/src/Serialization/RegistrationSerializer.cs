@@ -17,8 +17,7 @@ namespace EvraLix.Serialization
         /// <param name="address"></param>
         public static void ExportAddress(RegisterAddress address)
         {
-            // Any write failure is swallowed by StoreData, so the caller never learns the save
-            // failed.
+            // A write failure is thrown on to the caller.
             Serializer.StoreData<RegisterAddress>(address, FileName);
         }
 

@@ -41,7 +41,8 @@ namespace EvraLix.Serialization
             }
             catch (Exception)
             {
-
+                // A failed write reaches the caller, which must not take the data as saved.
+                throw;
             }
         }
 
@@ -55,14 +56,17 @@ namespace EvraLix.Serialization
                  using (StreamReader reader = new StreamReader(filePath + "\\" + fileName))
                  {
                      XmlSerializer x = new XmlSerializer(list.GetType());
-                     // On any read or parse failure the passed default is returned unchanged, so a
-                     // damaged file looks like an empty one.
+                     // On any read or parse failure the passed default is returned unchanged; a
+                     // damaged file is first copied beside itself, so the next save keeps its data.
                      list = (U)x.Deserialize(reader);
                  }
              }
             catch (Exception)
             {
-
+                if (File.Exists(filePath + "\\" + fileName))
+                {
+                    File.Copy(filePath + "\\" + fileName, filePath + "\\" + fileName + ".bak", true);
+                }
             }
             return list;
         }

@@ -346,7 +346,7 @@ namespace EvraLix.Telegrams
 
     /// <summary>
     /// Primary search builds a chain of 250 readouts for addresses 0 to 249. Every outcome advances
-    /// PrimaryAddress, and the last link only clears the search flag.
+    /// PrimaryAddress, and the last link also clears the search flag.
     /// </summary>
     public void SearchMeters()
     {
@@ -386,8 +386,9 @@ namespace EvraLix.Telegrams
             prevTelegram.TelegramWrongTelegram = tmpTelegram;
             prevTelegram = tmpTelegram;
           }
-          // The last link has no successor, so the search ends after address 249.
-          prevTelegram.NextAction = resettingState;
+          // The last link has no successor, so the search ends after address 249; a meter found
+          // there is still added.
+          prevTelegram.NextAction = meterFound + resettingState;
           prevTelegram.TimeoutAction = resettingState;
           prevTelegram.TelegramWrongAction = resettingState;
           SendTelegram(startTelegram);
@@ -925,6 +926,7 @@ namespace EvraLix.Telegrams
       {
         _activeTelegram.NextTelegram = null;
         _activeTelegram.TimeoutTelegram = null;
+        _activeTelegram.TelegramWrongTelegram = null;
         ResetSearchingState();
       }
     }
@@ -1129,7 +1131,7 @@ namespace EvraLix.Telegrams
     /// </summary>
     private void DoLoggingReadout()
     {
-      // Readouts run through Meters in order. Each read's success or timeout calls
+      // Readouts run through Meters in order. Each read's success, timeout or wrong answer calls
       // LoggingReadNextMeter, which attaches the next meter's telegrams to the active one.
       _meterNumberForLogging = 0;
       if (Meters.Count > 0)
@@ -1151,8 +1153,10 @@ namespace EvraLix.Telegrams
           }
           initTelegram.NextTelegram = readTelegram;
           initTelegram.TimeoutTelegram = readTelegram;
+          initTelegram.TelegramWrongTelegram = readTelegram;
           readTelegram.NextAction = LoggingReadNextMeter;
           readTelegram.TimeoutAction = LoggingReadNextMeter;
+          readTelegram.TelegramWrongAction = LoggingReadNextMeter;
           SendTelegram(initTelegram);
         }
         else
@@ -1166,8 +1170,10 @@ namespace EvraLix.Telegrams
           }
           selTelegram.NextTelegram = readTelegram;
           selTelegram.TimeoutTelegram = readTelegram;
+          selTelegram.TelegramWrongTelegram = readTelegram;
           readTelegram.NextAction = LoggingReadNextMeter;
           readTelegram.TimeoutAction = LoggingReadNextMeter;
+          readTelegram.TelegramWrongAction = LoggingReadNextMeter;
           SendTelegram(selTelegram);
         }
       }
@@ -1192,12 +1198,15 @@ namespace EvraLix.Telegrams
           }
           initTelegram.NextTelegram = readTelegram;
           initTelegram.TimeoutTelegram = readTelegram;
+          initTelegram.TelegramWrongTelegram = readTelegram;
           readTelegram.NextAction = LoggingReadNextMeter;
           readTelegram.TimeoutAction = LoggingReadNextMeter;
+          readTelegram.TelegramWrongAction = LoggingReadNextMeter;
           // The chain is extended from inside the callback of the running telegram, so the handler
           // sends this telegram right after the callback returns.
           _activeTelegram.NextTelegram = initTelegram;
           _activeTelegram.TimeoutTelegram = initTelegram;
+          _activeTelegram.TelegramWrongTelegram = initTelegram;
         }
         else
         {
@@ -1209,10 +1218,13 @@ namespace EvraLix.Telegrams
           }
           selTelegram.NextTelegram = readTelegram;
           selTelegram.TimeoutTelegram = readTelegram;
+          selTelegram.TelegramWrongTelegram = readTelegram;
           readTelegram.NextAction = LoggingReadNextMeter;
           readTelegram.TimeoutAction = LoggingReadNextMeter;
+          readTelegram.TelegramWrongAction = LoggingReadNextMeter;
           _activeTelegram.NextTelegram = selTelegram;
           _activeTelegram.TimeoutTelegram = selTelegram;
+          _activeTelegram.TelegramWrongTelegram = selTelegram;
         }
       }
       else
@@ -1282,9 +1294,9 @@ namespace EvraLix.Telegrams
         // reading.
         if (ActiveMeter.CurrentIndex == 0)
         {
+          // Unanswered, this first read leaves no index to go on from, so a timeout ends the run.
           ReadDataloggerP2Telegram readTelegram = new ReadDataloggerP2Telegram(MetersDataList);
           readTelegram.NextAction = ReadSingleDataloggerMeterBySecondaryAddr;
-          readTelegram.TimeoutAction = ReadSingleDataloggerMeterBySecondaryAddr;
           SendTelegram(readTelegram);
         }
         else
@@ -1392,11 +1404,15 @@ namespace EvraLix.Telegrams
 
 
     /// <summary>
-    /// A meter that times out is skipped, so the rest of the run can go on.
+    /// A meter that times out is skipped, so the rest of the run can go on. A meter whose last read
+    /// was sent is already counted.
     /// </summary>
     private void LoggingReadNextMeterP2Timeout()
     {
-      _meterNumberForLogging++;
+      if (Meters.ElementAtOrDefault(_meterNumberForLogging) == ActiveMeter)
+      {
+        _meterNumberForLogging++;
+      }
       LoggingReadNextMeterP2();
     }
 

@@ -21,7 +21,7 @@ namespace EvraLix.Translation
         /// <param name="assembly">The assembly containing the resources (i.e. MBusSimulatorLib)</param>
         public ResxTranslationProvider(string baseName, Assembly assembly)
         {
-            _resourceManager = new ResourceManager(baseName, Assembly.GetExecutingAssembly());
+            _resourceManager = new ResourceManager(baseName, assembly);
         }
 
         /// <summary>
