@@ -140,6 +140,10 @@ namespace EvraLix.ExternalCommunications
                         {
                             break;
                         }
+                        if( _client != null )
+                        {
+                            _client.Close( );
+                        }
                         _client = new TcpClient( ipAddress, port );
                         _connectionState.State = ConnectionStateEnum.ConnectionOk;
                     }
@@ -188,15 +192,16 @@ namespace EvraLix.ExternalCommunications
         #region IDisposable
         public void Dispose( )
         {
-            if( _client != null && _client.Connected )
-            {
-                _client.Close( );
-            }
-
+            // The worker is stopped first, so it cannot connect a new client after this closes it.
             if( _task != null )
             {
                 _cancellationTokenSource.Cancel( );
                 _task.Wait( 5000 );
+            }
+
+            if( _client != null && _client.Connected )
+            {
+                _client.Close( );
             }
         }
         #endregion

@@ -164,7 +164,8 @@ namespace EvraLix.M_BUS
                     }
                     catch (Exception)
                     {
-                        
+                        // A malformed record leaves no known place for the next one.
+                        break;
                     }
                     metereData.Add(meterDataItem);
                 }
@@ -333,7 +334,11 @@ namespace EvraLix.M_BUS
                     break;
 
                 case MBusValueType.ValueSpecialFunctions:
-                    HandleManufacturerSpecificSpecialFunctions(telegram, meterItem, header.ManufacturerMark);
+                    // 0x2F is an idle filler: the records after it follow at once.
+                    if (dataByte != 0x2F)
+                    {
+                        HandleManufacturerSpecificSpecialFunctions(telegram, meterItem, header.ManufacturerMark);
+                    }
                     break;
 
                 case MBusValueType.ValueNoData:
@@ -856,6 +861,10 @@ namespace EvraLix.M_BUS
                 meterDateItem.UnitName = string.Empty;
                 meterDateItem.ValueMultiplier = 0;
             }
+            else if (vif == 0xEF)
+            {
+                telegram.RemoveAt(0);
+            }
             else if ((vifWithoutExtension <= 111))
             {
                 meterDateItem.Name = TranslationManager.Instance.Translate("reserved") as string;
@@ -921,10 +930,6 @@ namespace EvraLix.M_BUS
             {
                 telegram.RemoveAt(0);
                 ParseSecondExtendedVifCode(telegram, meterDateItem);
-            }
-            else if (vif == 0xEF)
-            {
-                telegram.RemoveAt(0);
             }
             else if (vifWithoutExtension != 0x7E && vif == 0xFF)
             {

@@ -94,8 +94,10 @@ namespace EvraLix.StringHelper
 		/// <returns></returns>
 		public static string GetCurrentDateTimeString()
 		{
-			// Milliseconds are not padded, so 7 ms shows as ":7".
-			return DateTime.Now.ToShortDateString() + " " + DateTime.Now.ToLongTimeString() + ":" + DateTime.Now.Millisecond.ToString();
+			// Milliseconds are not padded, so 7 ms shows as ":7". All parts come from one reading of
+			// the clock.
+			DateTime now = DateTime.Now;
+			return now.ToShortDateString() + " " + now.ToLongTimeString() + ":" + now.Millisecond.ToString();
 		}
     }
 }

@@ -1025,16 +1025,15 @@ namespace EvraLix.Telegrams
       {
         string leftTimeString = string.Empty;
         int leftTime = _secoundsTillReadout;
-        // Example: 3725 s gives "1h 2min 5s ". Exactly 3600 or 60 is not split, because the
-        // comparisons are strict: 3600 gives "60min 0s ".
-        if (leftTime > (60 * 60))
+        // Example: 3725 s gives "1h 2min 5s ", 3660 s gives "1h 1min 0s ".
+        if (leftTime >= (60 * 60))
         {
           int hours = leftTime / (60 * 60);
           leftTimeString += hours + "h ";
           leftTime -= (hours * 60 * 60);
         }
 
-        if (leftTime > (60))
+        if (leftTime >= (60))
         {
           int minutes = leftTime / (60);
           leftTimeString += minutes + "min ";
