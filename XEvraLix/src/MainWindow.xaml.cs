@@ -8,6 +8,7 @@ using Microsoft.Win32;
 
 using EvraLix.Containers;
 using EvraLix.Events;
+using EvraLix.ExternalCommunications;
 using EvraLix.Handlers;
 using EvraLix.Interfaces;
 using EvraLix.Serialization;
@@ -214,7 +215,7 @@ namespace XEvraLix
             GlobalSettings.Default.SelectedConfiguration = cbCommunicationMode.SelectedIndex;
             GlobalSettings.Default.Save();
             Handler.InitExternalCommunication();
-            if (GlobalSettings.Default.SelectedConfiguration == 1)
+            if (GlobalSettings.Default.SelectedConfiguration == (int)CommunicationTypeEnum.MBusLoggerCommunication)
             {
                 Handler.ReinitConnection();
             }

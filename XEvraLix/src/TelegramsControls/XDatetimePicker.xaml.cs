@@ -25,11 +25,11 @@ namespace XEvraLix.TelegramsControls
 
             // Attached only after the initial time is set, so that assignment does not run
             // ValidateUI.
-            dlTimeUpDown.ValueChanged += new RoutedPropertyChangedEventHandler<object>(DoubleUpDown_ValueChanged);
+            dlTimeUpDown.ValueChanged += new RoutedPropertyChangedEventHandler<object>(dlTimeUpDown_ValueChanged);
 
         }
 
-        private void DoubleUpDown_ValueChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
+        private void dlTimeUpDown_ValueChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
         {
             ValidateUI();
         }
@@ -38,7 +38,7 @@ namespace XEvraLix.TelegramsControls
 
         public void SetTelegramServiceHandler(ITelegram telegrammHandler)
         {
-            _serviceHandler = telegrammHandler as ReadDataloggerP2Telegram; ;
+            _serviceHandler = telegrammHandler as ReadDataloggerP2Telegram;
         }
 
         /// <summary>
@@ -69,7 +69,7 @@ namespace XEvraLix.TelegramsControls
             dlDatePicker.SelectedDate = DateTime.Now;
         }
 
-        private void ValidateUix(object sender, SelectionChangedEventArgs e)
+        private void dlDatePicker_SelectedDateChanged(object sender, SelectionChangedEventArgs e)
         {
             ValidateUI();
         }

@@ -44,8 +44,6 @@ namespace XEvraLix.TelegramsControls
                 }
                 catch (System.Exception exception)
                 {
-                    var resources = Resources.Values;
-
                     // Notice an error in in the customer view.
                     Helpers.WpfHelper.SetErrorStyleToTextbox(tbCustomerNumber, exception.Message);
                 }
@@ -55,7 +53,7 @@ namespace XEvraLix.TelegramsControls
 
         public void SetTelegramServiceHandler(ITelegram telegrammHandler)
         {
-            _serviceHandler = telegrammHandler as SetCustomerNumberTelegram; ;
+            _serviceHandler = telegrammHandler as SetCustomerNumberTelegram;
         }
 
         public bool ValidateUI()

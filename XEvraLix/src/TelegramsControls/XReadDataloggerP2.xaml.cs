@@ -45,7 +45,6 @@ namespace XEvraLix.TelegramsControls
                 }
                 catch (System.Exception exception)
                 {
-                    var resources = Resources.Values;
                     _isInputRefused = true;
 
                     // Notice an error in in the customer view.
@@ -57,7 +56,7 @@ namespace XEvraLix.TelegramsControls
 
         public void SetTelegramServiceHandler(ITelegram telegrammHandler)
         {
-            _serviceHandler = telegrammHandler as ReadDataloggerP2Telegram; ;
+            _serviceHandler = telegrammHandler as ReadDataloggerP2Telegram;
         }
 
         public bool ValidateUI()

@@ -37,7 +37,7 @@ namespace XEvraLix.TelegramsControls
 
         public void SetTelegramServiceHandler(ITelegram telegrammHandler)
         {
-            _serviceHandler = telegrammHandler as SetActiveTariffResetMaximumTelegram; ;
+            _serviceHandler = telegrammHandler as SetActiveTariffResetMaximumTelegram;
         }
 
         public bool ValidateUI()

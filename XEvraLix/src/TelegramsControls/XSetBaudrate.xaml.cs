@@ -30,7 +30,7 @@ namespace XEvraLix.TelegramsControls
 
         public void SetTelegramServiceHandler(ITelegram telegrammHandler)
         {
-            _serviceHandler = telegrammHandler as SetBaudrateTelegram; ;
+            _serviceHandler = telegrammHandler as SetBaudrateTelegram;
         }
 
         public bool ValidateUI()

@@ -44,8 +44,6 @@ namespace XEvraLix.TelegramsControls
                 }
                 catch (Exception e)
                 {
-                    //to get warning away. see that we use it from algo around.
-                    var tmp = Resources.Values;
                     XEvraLix.Helpers.WpfHelper.SetErrorStyleToTextbox(tbSecondaryAddress, e.Message);
                 }
 

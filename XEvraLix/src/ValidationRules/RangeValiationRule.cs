@@ -30,7 +30,7 @@ namespace XEvraLix.ValidationRules
                 if (inString.Length > 0)
                 {
                     // Bad characters, overflow and a null value all end in the catch below.
-                    number = int.Parse((String)value);
+                    number = int.Parse(inString);
                 }
             }
             catch (System.Exception e)
