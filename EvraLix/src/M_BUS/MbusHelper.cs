@@ -19,12 +19,12 @@ namespace EvraLix.M_BUS
                 return MBusTelegramState.TelegramTooShort;
             }
 
-            if(telegram.Count == 1 && telegram.ElementAt(0) == 0xE5)
+            if(telegram.Count == 1 && telegram.ElementAt(0) == MBusConstants.MBusAck)
             {
                 return MBusTelegramState.TelegramIsAck;
             }
 
-            if (telegram.ElementAt(0) == 0x10)
+            if (telegram.ElementAt(0) == MBusConstants.MBusShortStart)
             {
                 if (telegram.Count < 5)
                 {
@@ -33,7 +33,7 @@ namespace EvraLix.M_BUS
 
                 else
                 {
-                    if (telegram.ElementAt(4) != 0x16)
+                    if (telegram.ElementAt(4) != MBusConstants.MBusEnd)
                     {
                         return MBusTelegramState.TelegramWrong;
                     }
@@ -47,7 +47,7 @@ namespace EvraLix.M_BUS
                     return MBusTelegramState.TelegramIsShortTelegram;
                 }
             }
-            if (telegram.ElementAt(0) != 0x68)
+            if (telegram.ElementAt(0) != MBusConstants.MBusLongStart)
             {
                 return MBusTelegramState.TelegramWrong;
             }
@@ -59,7 +59,7 @@ namespace EvraLix.M_BUS
                 }
                 else
                 {
-                    if (telegram.ElementAt(3) != 0x68)
+                    if (telegram.ElementAt(3) != MBusConstants.MBusLongStart)
                     {
                         return MBusTelegramState.TelegramWrong;
                     }
@@ -78,7 +78,7 @@ namespace EvraLix.M_BUS
                             }
                             else
                             {
-                                if (telegram.Last() != 0x16)
+                                if (telegram.Last() != MBusConstants.MBusEnd)
                                 {
                                     return MBusTelegramState.TelegramWrong;
                                 }
@@ -112,12 +112,12 @@ namespace EvraLix.M_BUS
                 return metereData;
             }
 
-            if (telegram.ElementAt(4) != 0x8)
+            if (telegram.ElementAt(MBusConstants.MBusCFieldPositionInRSP_UD) != MBusConstants.MBusCFieldReadoutData)
             {
                 return metereData;
             }
 
-            var ci = (CiField) telegram.ElementAt(6);
+            var ci = (CiField) telegram.ElementAt(MBusConstants.MBusCiFieldPositionInRSP_UD);
             switch (ci)
             {
                 case CiField.CiField12ByteHeader:
@@ -151,7 +151,7 @@ namespace EvraLix.M_BUS
             }
             else
             {
-                // we now have to remove the byte that we read in our ParesMbusReadoutTelegramHeader method
+                // we now have to remove the byte that we read in our ParseMbusReadoutTelegramHeader method
                 var telegramCopy = telegram.ToList();
                 telegramCopy.RemoveRange(0, 19);
 
@@ -357,12 +357,12 @@ namespace EvraLix.M_BUS
         {
             var meterData = new List<MeterDataItem>();
             // read the first bytes like normal, its the header, everything behind it is the content
-            byte positionToRead = 5;
+            byte positionToRead = MBusConstants.MBusPrimaryAddrPositionInRSP_UD;
             var primaryAddressItem = ReadPrimaryAddress(telegram, positionToRead, mBusHeader);
             meterData.Add(primaryAddressItem);
             positionToRead += 2;
 
-            if (((int)(primaryAddressItem.MBusValue.GetValueAsInt(primaryAddressItem.ValueMultiplier))) == 253)
+            if (primaryAddressItem.MBusValue.GetValueAsInt(primaryAddressItem.ValueMultiplier) == 253)
             {
                 // secondary add is included
                 var secondaryaddressItem = ReadSecondaryAddress(telegram, positionToRead, mBusHeader);
@@ -539,28 +539,28 @@ namespace EvraLix.M_BUS
         /// <param name="telegram">The telegram.</param>
         private static void ParseMbusReadoutTelegramHeader(MBusReadoutHeader mBusHeader, ICollection<byte> telegram, List<MeterDataItem> meterDataItems)
         {
-            var primaryAddressItem = ReadPrimaryAddress(telegram, 5, mBusHeader);
+            var primaryAddressItem = ReadPrimaryAddress(telegram, MBusConstants.MBusPrimaryAddrPositionInRSP_UD, mBusHeader);
             meterDataItems.Add(primaryAddressItem);
 
-            var secondaryaddressItem = ReadSecondaryAddress(telegram, 7, mBusHeader);
+            var secondaryaddressItem = ReadSecondaryAddress(telegram, MBusConstants.MBusSecondaryAddrPositionInRSP_UD, mBusHeader);
             meterDataItems.Add(secondaryaddressItem);
 
-            var manufaturerMarkItem = ReadManufacturerMark(telegram, 11, mBusHeader);
+            var manufaturerMarkItem = ReadManufacturerMark(telegram, MBusConstants.MBusManufacturerMarkPositionInRSP_UD, mBusHeader);
             meterDataItems.Add(manufaturerMarkItem);
 
-            var versionItem = ReadVersion(telegram, 13, mBusHeader);
+            var versionItem = ReadVersion(telegram, MBusConstants.MBusVersionPositionInRSP_UD, mBusHeader);
             meterDataItems.Add(versionItem);
 
-            var mediumItem = ReadMedium(telegram, 14, mBusHeader);
+            var mediumItem = ReadMedium(telegram, MBusConstants.MBusMediumPositionInRSP_UD, mBusHeader);
             meterDataItems.Add(mediumItem);
 
-            var accessCounterItem = ReadAccessCounter(telegram, 15, mBusHeader);
+            var accessCounterItem = ReadAccessCounter(telegram, MBusConstants.MBusAccessCounterPositionInRSP_UD, mBusHeader);
             meterDataItems.Add(accessCounterItem);
 
-            var statusItem = ReadStatus(telegram, 16, mBusHeader);
+            var statusItem = ReadStatus(telegram, MBusConstants.MBusstatusPositionInRSP_UD, mBusHeader);
             meterDataItems.Add(statusItem);
 
-            ReadSignature(mBusHeader, telegram.ElementAt(17), telegram.ElementAt(18));
+            ReadSignature(mBusHeader, telegram.ElementAt(MBusConstants.MBusstatusEncryptionDataLength), telegram.ElementAt(MBusConstants.MBusstatusEncryptionModeLength));
         }
 
 
@@ -570,13 +570,13 @@ namespace EvraLix.M_BUS
         /// <param name="telegram">The telegram.</param>
         private static void ParseMbusReadoutTelegramShortHeader(MBusReadoutHeader mBusHeader, ICollection<byte> telegram, List<MeterDataItem> meterDataItems)
         {
-            var primaryAddressItem = ReadPrimaryAddress(telegram, 5, mBusHeader);
+            var primaryAddressItem = ReadPrimaryAddress(telegram, MBusConstants.MBusPrimaryAddrPositionInRSP_UD, mBusHeader);
             meterDataItems.Add(primaryAddressItem);
-            var accessCounterItem = ReadAccessCounter(telegram, 7, mBusHeader);
+            var accessCounterItem = ReadAccessCounter(telegram, MBusConstants.MBusShortHeaderAccessCounter, mBusHeader);
             meterDataItems.Add(accessCounterItem);
-            var statusItem = ReadStatus(telegram, 8, mBusHeader);
+            var statusItem = ReadStatus(telegram, MBusConstants.MBusShortHeaderStatus, mBusHeader);
             meterDataItems.Add(statusItem);
-            ReadSignature(mBusHeader, telegram.ElementAt(9), telegram.ElementAt(10));
+            ReadSignature(mBusHeader, telegram.ElementAt(MBusConstants.MBusShortHeaderStatus1), telegram.ElementAt(MBusConstants.MBusShortHeaderStatus2));
         }
 
         /// <summary>
@@ -603,7 +603,7 @@ namespace EvraLix.M_BUS
         {
             byte chk = 0;
 
-            if (correctTelegram.First() == 0x10)
+            if (correctTelegram.First() == MBusConstants.MBusShortStart)
             {
                 for (var i = 1; i < 3; i++)
                 {
@@ -1458,7 +1458,7 @@ namespace EvraLix.M_BUS
         /// <param name="meterDateItem">The meter date item.</param>
         private static void ParseSecondExtendedVifCode(List<byte> telegram, MeterDataItem meterDateItem)
         {
-            var usedVif = telegram.ElementAt(0) & 0x7F; ;
+            var usedVif = telegram.ElementAt(0) & 0x7F;
             if (usedVif <= 3)
             {
                 var exponent = usedVif & 0x3;

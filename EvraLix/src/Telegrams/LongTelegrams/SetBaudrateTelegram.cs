@@ -134,7 +134,7 @@ namespace EvraLix.Telegrams.LongTelegrams
 		{
 			// The stored meter rate changes only when the meter answers with the single
 			// acknowledge byte 0xE5, so a lost answer leaves the old rate.
-			if(answer != null && answer.Count > 0 && answer.First() == 0xE5)
+			if(answer != null && answer.Count > 0 && answer.First() == MBusConstants.MBusAck)
 			{
 				if(ActiveMeter != null)
 				{
