@@ -197,7 +197,7 @@ namespace EvraLix.Telegrams
 
       _connectionState.ReInitStates();
 
-      if (GlobalSettings.Default.SelectedConfiguration == 0)
+      if (GlobalSettings.Default.SelectedConfiguration == (int)CommunicationTypeEnum.SerialCommunication)
       {
         _communication = new SerialPortCommunication();
       }
@@ -562,46 +562,43 @@ namespace EvraLix.Telegrams
     /// <param name="telegram"></param>
     private void HandleShortFrameTelegram(EvraLix.Interfaces.IShortFrame telegram)
     {
-      List<byte> list1;
-      List<byte> list2 = new List<byte>();
+      List<byte> frame = new List<byte>();
 
       try
       {
-        list2.Add(0x10); // Startbyte
+        frame.Add(MBusConstants.MBusShortStart); // Startbyte
 
-        list2.Add(telegram.CField); // C-Feld inkl. Prm und FCB für senden.
+        frame.Add(telegram.CField); // C-Feld inkl. Prm und FCB für senden.
 
         if (AddressingMode == MBusAddressingMode.SecondaryAddressing)
         {
           // In secondary addressing the frame is sent to address 0xFD, and the meter is picked by
           // the select data in the long frame instead of by this byte.
-          list2.Add(0xfd);
+          frame.Add(0xfd);
         }
         else
         {
-          list2.Add(PrimaryAddress);
+          frame.Add(PrimaryAddress);
         }
 
         byte checkValue = 0;
         // For a short frame the checksum covers C and A only, starting after the 0x10 start byte.
         // Example: C = 0x5B and A = 0x01 give 0x5C; C = 0x7B and A = 0xFE give 0x79, wrapping
         // modulo 256.
-        for (int i = 1; i < list2.Count(); i++)
+        for (int i = 1; i < frame.Count(); i++)
         {
-          checkValue += list2[i];
+          checkValue += frame[i];
         }
 
-        list2.Add(checkValue);
-        list2.Add(0x16); // Stopzeichen. Wir sind am Ende!
-
-        list1 = list2;
+        frame.Add(checkValue);
+        frame.Add(MBusConstants.MBusEnd); // Stopzeichen. Wir sind am Ende!
 
         // Send, dann soll zusätzlich in die TextBox geschrieben werden und den Event abfeuern.
         OnHistoryTextHandler(StringHelper.StringHelper.GetCurrentDateTimeString(), true);
-        string dataToSend = StringHelper.StringHelper.ConvertToHexStringWithSpace(list1.ToArray());
+        string dataToSend = StringHelper.StringHelper.ConvertToHexStringWithSpace(frame.ToArray());
         dataToSend = " > " + dataToSend;
         OnHistoryTextHandler(dataToSend, true);
-        _communication.SendData(list1);
+        _communication.SendData(frame);
       }
       catch (EvraLix.Exceptions.TelegramInputException ex)
       {
@@ -615,8 +612,7 @@ namespace EvraLix.Telegrams
     /// <param name="telegram">Zu sendenes LongFrame M-Bus Telegramm, welches dann verarbeitet wird.</param>
     private void HandleLongFrameTelegram(EvraLix.Interfaces.ILongFrame telegram)
     {
-      List<byte> list1;
-      List<byte> list2 = new List<byte>();
+      List<byte> frame = new List<byte>();
 
       try
       {
@@ -631,78 +627,76 @@ namespace EvraLix.Telegrams
           return;
         }
 
-        list2.Add(0x68); // startbyte
-        list2.Add(0x00); // Länge, wird später gesetzt
-        list2.Add(0x00); // Länge, wird später gesetzt
-        list2.Add(0x68); // startbyte
+        frame.Add(MBusConstants.MBusLongStart); // startbyte
+        frame.Add(0x00); // Länge, wird später gesetzt
+        frame.Add(0x00); // Länge, wird später gesetzt
+        frame.Add(MBusConstants.MBusLongStart); // startbyte
 
-        list2.Add(telegram.CField); // C-Feld inkl. Prm und FCB für senden.
+        frame.Add(telegram.CField); // C-Feld inkl. Prm und FCB für senden.
 
         if (AddressingMode == MBusAddressingMode.SecondaryAddressing)
         {
-          list2.Add(0xfd);
+          frame.Add(0xfd);
         }
         else
         {
-          list2.Add(PrimaryAddress);
+          frame.Add(PrimaryAddress);
         }
 
-        list2.Add(telegram.CIField);
+        frame.Add(telegram.CIField);
 
         if (AddressingMode == MBusAddressingMode.SecondaryAddressing)
         {
           // The secondary address is written least significant byte first. Example: "12345678"
           // goes out as 78 56 34 12. The address must hold exactly eight hex digits, otherwise
           // Substring or int.Parse throws.
-          list2.Add(
+          frame.Add(
             (byte)
             int.Parse(SecondaryAddress.Substring(6, 2), NumberStyles.HexNumber)); // In umgekehrter Reihenfolge versenden
-          list2.Add(
+          frame.Add(
             (byte) int.Parse(SecondaryAddress.Substring(4, 2), NumberStyles.HexNumber));
-          list2.Add(
+          frame.Add(
             (byte) int.Parse(SecondaryAddress.Substring(2, 2), NumberStyles.HexNumber));
-          list2.Add(
+          frame.Add(
             (byte) int.Parse(SecondaryAddress.Substring(0, 2), NumberStyles.HexNumber));
-          list2.Add(0xFF); // Manufacturer xFF means don't care
-          list2.Add(0xFF);
-          list2.Add(0xFF); // defaultwert generation
+          frame.Add(0xFF); // Manufacturer xFF means don't care
+          frame.Add(0xFF);
+          frame.Add(0xFF); // defaultwert generation
 
-          list2.Add(0xFF); // defaultwert medium. don't care
+          frame.Add(0xFF); // defaultwert medium. don't care
         }
 
 
         foreach (MBusData data in telegram.Data)
         {
-          data.Serialize(list2);
+          data.Serialize(frame);
         }
 
         // The length byte counts everything from the C field up to the last data byte, i.e. the
         // list size minus the four header bytes. Example: C, A, CI and 8 address bytes give 15
         // bytes in total, so L = 11. Both copies must match because the frame repeats the length.
-        list2[1] = (byte) (list2.Count() - 4);
+        frame[1] = (byte) (frame.Count() - 4);
         // Set only after all data has been serialized, since the length depends on every byte
         // appended above.
-        list2[2] = (byte) (list2.Count() - 4);
+        frame[2] = (byte) (frame.Count() - 4);
 
         byte checkByte = 0;
         // The checksum is the byte-wise sum, wrapping modulo 256, from the C field (index 4) up to
         // the last data byte; start bytes, length bytes and the stop byte are excluded.
-        for (int i = 4; i < list2.Count(); i++)
+        for (int i = 4; i < frame.Count(); i++)
         {
-          checkByte += list2[i];
+          checkByte += frame[i];
         }
 
-        list2.Add(checkByte);
-        list2.Add(0x16); // Stopzeichen. Wir sind am Ende!
-
-        list1 = list2;
+        frame.Add(checkByte);
+        frame.Add(MBusConstants.MBusEnd); // Stopzeichen. Wir sind am Ende!
 
         // Send, dann soll zusätzlich in die TextBox geschrieben werden und den Event abfeuern.
         OnHistoryTextHandler(StringHelper.StringHelper.GetCurrentDateTimeString(), true);
-        string dataToSend = StringHelper.StringHelper.ConvertToHexStringWithSpace(list1.ToArray());
+        string dataToSend = StringHelper.StringHelper.ConvertToHexStringWithSpace(frame.ToArray());
         dataToSend = " > " + dataToSend;
         OnHistoryTextHandler(dataToSend, true);
-        _communication.SendData(list1);
+        _communication.SendData(frame);
       }
       catch (EvraLix.Exceptions.TelegramInputException ex)
       {
