@@ -7,7 +7,6 @@ using EvraLix.Translation;
 using System.Threading.Tasks;
 using System.Threading;
 using EvraLix.Events;
-using EvraLix.StringHelper;
 using EvraLix.Encryption;
 using System.Net.Sockets;
 using EvraLix.Settings;
@@ -22,7 +21,7 @@ namespace EvraLix.ExternalCommunications
         private CancellationTokenSource _cancellationTokenSource;
         private int _activeBaudrate;
         private bool _sendDataToLogger;
-        private List<byte> _dateToSend;
+        private List<byte> _dataToSend;
 
         private ConnectionState _connectionState;
         private Timer _mbusLoggerGatewayModeTimer;
@@ -61,24 +60,19 @@ namespace EvraLix.ExternalCommunications
 
         public void SendData( ICollection<byte> data )
         {
-            List<byte> header = new List<byte>( );
-            string s = data.ToArray( ).ConvertToHexStringWithSpace( );
-            List<byte> fullData = header.Concat( data ).ToList( );
-            int paddedByteArrayLength = fullData.Count;
-            byte[] cryptedData = AESHandler.EncryptData( fullData.ToArray( ) );
+            byte[] cryptedData = AESHandler.EncryptData( data.ToArray( ) );
 
             List<byte> cryptDataList = new List<byte>( );
             cryptDataList.AddRange( cryptedData );
             if( cryptDataList.Count <= 255 )
             {
-                _dateToSend = cryptDataList;
+                _dataToSend = cryptDataList;
                 _sendDataToLogger = true;
             }
             else
             {
                 throw new EvraLix.Exceptions.TelegramInputException( TranslationManager.Instance.Translate( "bufferTooLong" ) as string );
             }
-            string cryptedDataStr = _dateToSend.ToArray( ).ConvertToHexStringWithSpace( );
         }
 
         public void Close( )
@@ -166,7 +160,7 @@ namespace EvraLix.ExternalCommunications
                     {
                         _isGatewayMode = true;
                         _mbusLoggerGatewayModeTimer.Change( 10000, 0 );
-                        ns.Write( _dateToSend.ToArray( ), 0, _dateToSend.Count ); ;
+                        ns.Write( _dataToSend.ToArray( ), 0, _dataToSend.Count );
                         _sendDataToLogger = false;
                     }
 

@@ -42,10 +42,8 @@ namespace EvraLix.StringHelper
         /// <returns>Output List of bytes for example the list will contain the byte 0x68,..</returns>
         public static List<byte> ConvertHexStringWithSpaceToByteArray(string input)
         {
-            // to avoid side efects
-            string temp = input;
             List<byte> output = new List<byte>();
-            foreach (string number in temp.Split(' '))
+            foreach (string number in input.Split(' '))
             {
                 // Splitting on single spaces yields empty pieces for leading, trailing or doubled
                 // spaces, which are skipped.
