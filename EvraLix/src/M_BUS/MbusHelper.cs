@@ -678,7 +678,7 @@ namespace EvraLix.M_BUS
         /// Gets the value format type.
         /// </summary>
         /// <param name="telegram">The telegram.</param>
-        private static void ParseVif(List<byte> telegram, MeterDataItem meterDateItem, MBusReadoutHeader header, MBusValueType dataValueType)
+        private static void ParseVif(List<byte> telegram, MeterDataItem meterDataItem, MBusReadoutHeader header, MBusValueType dataValueType)
         {
             var vif = telegram.ElementAt(0);
             var vifWithoutExtension = vif & 0x7F;
@@ -687,179 +687,179 @@ namespace EvraLix.M_BUS
                 var exponent = (vifWithoutExtension & 0x07);
                 if (header.Medium == 0x2)
                 {
-                    meterDateItem.Name = TranslationManager.Instance.Translate("activeEnergy") as string;
+                    meterDataItem.Name = TranslationManager.Instance.Translate("activeEnergy") as string;
                 }
                 else
                 {
-                    meterDateItem.Name = TranslationManager.Instance.Translate("energy") as string;
+                    meterDataItem.Name = TranslationManager.Instance.Translate("energy") as string;
                 }
 
-                meterDateItem.UnitName = "Wh";
-                meterDateItem.ValueMultiplier = exponent - 3;
+                meterDataItem.UnitName = "Wh";
+                meterDataItem.ValueMultiplier = exponent - 3;
             }
             else if ((vifWithoutExtension <= 15))
             {
                 var exponent = (vifWithoutExtension & 0x07);
                 if (header.Medium == 0x2)
                 {
-                    meterDateItem.Name = TranslationManager.Instance.Translate("activeEnergy") as string;
+                    meterDataItem.Name = TranslationManager.Instance.Translate("activeEnergy") as string;
                 }
                 else
                 {
-                    meterDateItem.Name = TranslationManager.Instance.Translate("energy") as string;
+                    meterDataItem.Name = TranslationManager.Instance.Translate("energy") as string;
                 }
-                meterDateItem.UnitName = "J";
-                meterDateItem.ValueMultiplier = exponent;
+                meterDataItem.UnitName = "J";
+                meterDataItem.ValueMultiplier = exponent;
             }
             else if ((vifWithoutExtension <= 23))
             {
                 var exponent = (vifWithoutExtension & 0x07);
-                meterDateItem.Name = TranslationManager.Instance.Translate("volume") as string;
-                meterDateItem.UnitName = "m3";
-                meterDateItem.ValueMultiplier = exponent - 6;
+                meterDataItem.Name = TranslationManager.Instance.Translate("volume") as string;
+                meterDataItem.UnitName = "m3";
+                meterDataItem.ValueMultiplier = exponent - 6;
             }
             else if ((vifWithoutExtension <= 31))
             {
                 var exponent = (vifWithoutExtension & 0x07);
-                meterDateItem.Name = TranslationManager.Instance.Translate("mass") as string;
-                meterDateItem.UnitName = "kg";
-                meterDateItem.ValueMultiplier = exponent - 3;
+                meterDataItem.Name = TranslationManager.Instance.Translate("mass") as string;
+                meterDataItem.UnitName = "kg";
+                meterDataItem.ValueMultiplier = exponent - 3;
             }
             else if ((vifWithoutExtension <= 35))
             {
                 var timeCoding = (vifWithoutExtension & 0x03);
-                meterDateItem.Name = TranslationManager.Instance.Translate("onTime") as string;
-                ParseTimeVife((byte)timeCoding, meterDateItem);
-                meterDateItem.ValueMultiplier = 0;
+                meterDataItem.Name = TranslationManager.Instance.Translate("onTime") as string;
+                ParseTimeVife((byte)timeCoding, meterDataItem);
+                meterDataItem.ValueMultiplier = 0;
             }
             else if ((vifWithoutExtension <= 39))
             {
                 var timeCoding = (vifWithoutExtension & 0x03);
-                meterDateItem.Name = TranslationManager.Instance.Translate("operatingTime") as string;
-                ParseTimeVife((byte)timeCoding, meterDateItem);
-                meterDateItem.ValueMultiplier = 0;
+                meterDataItem.Name = TranslationManager.Instance.Translate("operatingTime") as string;
+                ParseTimeVife((byte)timeCoding, meterDataItem);
+                meterDataItem.ValueMultiplier = 0;
             }
             else if ((vifWithoutExtension <= 47))
             {
                 var exponent = (vifWithoutExtension & 0x07);
                 if (header.Medium == 0x2)
                 {
-                    meterDateItem.Name = TranslationManager.Instance.Translate("activePower") as string;
+                    meterDataItem.Name = TranslationManager.Instance.Translate("activePower") as string;
                 }
                 else
                 {
-                    meterDateItem.Name = TranslationManager.Instance.Translate("power") as string;
+                    meterDataItem.Name = TranslationManager.Instance.Translate("power") as string;
                 }
-                meterDateItem.UnitName = "W";
-                meterDateItem.ValueMultiplier = exponent - 3;
+                meterDataItem.UnitName = "W";
+                meterDataItem.ValueMultiplier = exponent - 3;
             }
             else if ((vifWithoutExtension <= 55))
             {
                 var exponent = (vifWithoutExtension & 0x07);
-                meterDateItem.Name = TranslationManager.Instance.Translate("power") as string;
-                meterDateItem.UnitName = "J/h";
-                meterDateItem.ValueMultiplier = exponent;
+                meterDataItem.Name = TranslationManager.Instance.Translate("power") as string;
+                meterDataItem.UnitName = "J/h";
+                meterDataItem.ValueMultiplier = exponent;
             }
             else if ((vifWithoutExtension <= 63))
             {
                 var exponent = (vifWithoutExtension & 0x07);
-                meterDateItem.Name = TranslationManager.Instance.Translate("volumeFlow") as string;
-                meterDateItem.UnitName = "m3/h";
-                meterDateItem.ValueMultiplier = exponent - 6;
+                meterDataItem.Name = TranslationManager.Instance.Translate("volumeFlow") as string;
+                meterDataItem.UnitName = "m3/h";
+                meterDataItem.ValueMultiplier = exponent - 6;
             }
             else if ((vifWithoutExtension <= 71))
             {
                 var exponent = (vifWithoutExtension & 0x07);
-                meterDateItem.Name = TranslationManager.Instance.Translate("volumeFlowExt") as string;
-                meterDateItem.UnitName = "m3/min";
-                meterDateItem.ValueMultiplier = exponent - 7;
+                meterDataItem.Name = TranslationManager.Instance.Translate("volumeFlowExt") as string;
+                meterDataItem.UnitName = "m3/min";
+                meterDataItem.ValueMultiplier = exponent - 7;
             }
             else if ((vifWithoutExtension <= 79))
             {
                 var exponent = (vifWithoutExtension & 0x07);
-                meterDateItem.Name = TranslationManager.Instance.Translate("volumeFlowExt") as string;
-                meterDateItem.UnitName = "m3/s";
-                meterDateItem.ValueMultiplier = exponent - 9;
+                meterDataItem.Name = TranslationManager.Instance.Translate("volumeFlowExt") as string;
+                meterDataItem.UnitName = "m3/s";
+                meterDataItem.ValueMultiplier = exponent - 9;
             }
             else if ((vifWithoutExtension <= 87))
             {
                 var exponent = (vifWithoutExtension & 0x07);
-                meterDateItem.Name = TranslationManager.Instance.Translate("massFlow") as string;
-                meterDateItem.UnitName = "kg/h";
-                meterDateItem.ValueMultiplier = exponent - 3;
+                meterDataItem.Name = TranslationManager.Instance.Translate("massFlow") as string;
+                meterDataItem.UnitName = "kg/h";
+                meterDataItem.ValueMultiplier = exponent - 3;
             }
             else if ((vifWithoutExtension <= 91))
             {
                 var exponent = (vifWithoutExtension & 0x03);
-                meterDateItem.Name = TranslationManager.Instance.Translate("flowTemperature") as string;
-                meterDateItem.UnitName = "°C";
-                meterDateItem.ValueMultiplier = exponent - 3;
+                meterDataItem.Name = TranslationManager.Instance.Translate("flowTemperature") as string;
+                meterDataItem.UnitName = "°C";
+                meterDataItem.ValueMultiplier = exponent - 3;
             }
             else if ((vifWithoutExtension <= 95))
             {
                 var exponent = (vifWithoutExtension & 0x03);
-                meterDateItem.Name = TranslationManager.Instance.Translate("returnTemperature") as string;
-                meterDateItem.UnitName = "°C";
-                meterDateItem.ValueMultiplier = exponent - 3;
+                meterDataItem.Name = TranslationManager.Instance.Translate("returnTemperature") as string;
+                meterDataItem.UnitName = "°C";
+                meterDataItem.ValueMultiplier = exponent - 3;
             }
             else if ((vifWithoutExtension <= 99))
             {
                 var exponent = (vifWithoutExtension & 0x03);
-                meterDateItem.Name = TranslationManager.Instance.Translate("temperaturDifference") as string;
-                meterDateItem.UnitName = "K";
-                meterDateItem.ValueMultiplier = exponent - 3;
+                meterDataItem.Name = TranslationManager.Instance.Translate("temperaturDifference") as string;
+                meterDataItem.UnitName = "K";
+                meterDataItem.ValueMultiplier = exponent - 3;
             }
             else if ((vifWithoutExtension <= 103))
             {
                 // external temeprature
                 var exponent = (vifWithoutExtension & 0x03);
-                meterDateItem.Name = TranslationManager.Instance.Translate("externalTemperature") as string;
-                meterDateItem.UnitName = "°C";
-                meterDateItem.ValueMultiplier = exponent - 3;
+                meterDataItem.Name = TranslationManager.Instance.Translate("externalTemperature") as string;
+                meterDataItem.UnitName = "°C";
+                meterDataItem.ValueMultiplier = exponent - 3;
             }
             else if ((vifWithoutExtension <= 107))
             {
                 var exponent = (vifWithoutExtension & 0x03);
-                meterDateItem.Name = TranslationManager.Instance.Translate("pressure") as string;
-                meterDateItem.UnitName = "bar";
-                meterDateItem.ValueMultiplier = exponent - 3;
+                meterDataItem.Name = TranslationManager.Instance.Translate("pressure") as string;
+                meterDataItem.UnitName = "bar";
+                meterDataItem.ValueMultiplier = exponent - 3;
             }
             else if ((vifWithoutExtension <= 108))
             {
-                meterDateItem.Name = TranslationManager.Instance.Translate("date") as string;
-                meterDateItem.UnitName = string.Empty;
-                meterDateItem.ValueMultiplier = 0;
-                meterDateItem.MBusValueFormat = MBusValueFormat.DateTimeTypeG;
+                meterDataItem.Name = TranslationManager.Instance.Translate("date") as string;
+                meterDataItem.UnitName = string.Empty;
+                meterDataItem.ValueMultiplier = 0;
+                meterDataItem.MBusValueFormat = MBusValueFormat.DateTimeTypeG;
             }
             else if ((vifWithoutExtension <= 109))
             {
-                meterDateItem.Name = TranslationManager.Instance.Translate("dateTime") as string;
-                meterDateItem.UnitName = string.Empty;
-                meterDateItem.ValueMultiplier = 0;
+                meterDataItem.Name = TranslationManager.Instance.Translate("dateTime") as string;
+                meterDataItem.UnitName = string.Empty;
+                meterDataItem.ValueMultiplier = 0;
                 switch (dataValueType)
                 {
                     case MBusValueType.Value2ByteInt:
-                        meterDateItem.MBusValueFormat = MBusValueFormat.DateTimeTypeG;
+                        meterDataItem.MBusValueFormat = MBusValueFormat.DateTimeTypeG;
                         break;
                     case MBusValueType.Value3ByteInt:
-                        meterDateItem.MBusValueFormat = MBusValueFormat.DateTimeTypeJ;
+                        meterDataItem.MBusValueFormat = MBusValueFormat.DateTimeTypeJ;
                         break;
                     case MBusValueType.Value4ByteInt:
-                        meterDateItem.MBusValueFormat = MBusValueFormat.DateTimeTypeF;
+                        meterDataItem.MBusValueFormat = MBusValueFormat.DateTimeTypeF;
                         break;
                     case MBusValueType.Value6ByteInt:
-                        meterDateItem.MBusValueFormat = MBusValueFormat.DateTimeTypeI;
+                        meterDataItem.MBusValueFormat = MBusValueFormat.DateTimeTypeI;
                         break;
                     default:
-                        meterDateItem.MBusValueFormat = MBusValueFormat.DateTimeTypeF;
+                        meterDataItem.MBusValueFormat = MBusValueFormat.DateTimeTypeF;
                         break;
                 }
             }
             else if ((vifWithoutExtension <= 110))
             {
-                meterDateItem.Name = TranslationManager.Instance.Translate("unitsForHca") as string;
-                meterDateItem.UnitName = string.Empty;
-                meterDateItem.ValueMultiplier = 0;
+                meterDataItem.Name = TranslationManager.Instance.Translate("unitsForHca") as string;
+                meterDataItem.UnitName = string.Empty;
+                meterDataItem.ValueMultiplier = 0;
             }
             else if (vif == 0xEF)
             {
@@ -867,49 +867,49 @@ namespace EvraLix.M_BUS
             }
             else if ((vifWithoutExtension <= 111))
             {
-                meterDateItem.Name = TranslationManager.Instance.Translate("reserved") as string;
-                meterDateItem.UnitName = string.Empty;
-                meterDateItem.ValueMultiplier = 0;
+                meterDataItem.Name = TranslationManager.Instance.Translate("reserved") as string;
+                meterDataItem.UnitName = string.Empty;
+                meterDataItem.ValueMultiplier = 0;
             }
             else if ((vifWithoutExtension <= 115))
             {
                 var timeCoding = (vifWithoutExtension & 0x03);
-                meterDateItem.Name = TranslationManager.Instance.Translate("averagingDuration") as string;
-                meterDateItem.UnitName = string.Empty;
-                meterDateItem.ValueMultiplier = 0;
-                ParseTimeVife((byte)timeCoding, meterDateItem);
+                meterDataItem.Name = TranslationManager.Instance.Translate("averagingDuration") as string;
+                meterDataItem.UnitName = string.Empty;
+                meterDataItem.ValueMultiplier = 0;
+                ParseTimeVife((byte)timeCoding, meterDataItem);
             }
             else if ((vifWithoutExtension <= 119))
             {
                 var timeCoding = (vifWithoutExtension & 0x03);
-                meterDateItem.Name = TranslationManager.Instance.Translate("actualityDuration") as string;
-                meterDateItem.UnitName = string.Empty;
-                meterDateItem.ValueMultiplier = 0;
-                ParseTimeVife((byte)timeCoding, meterDateItem);
+                meterDataItem.Name = TranslationManager.Instance.Translate("actualityDuration") as string;
+                meterDataItem.UnitName = string.Empty;
+                meterDataItem.ValueMultiplier = 0;
+                ParseTimeVife((byte)timeCoding, meterDataItem);
             }
             else if ((vifWithoutExtension <= 120))
             {
-                meterDateItem.Name = TranslationManager.Instance.Translate("fabricationNo") as string;
-                meterDateItem.UnitName = string.Empty;
-                meterDateItem.ValueMultiplier = 0;
+                meterDataItem.Name = TranslationManager.Instance.Translate("fabricationNo") as string;
+                meterDataItem.UnitName = string.Empty;
+                meterDataItem.ValueMultiplier = 0;
             }
             else if ((vifWithoutExtension <= 121))
             {
-                meterDateItem.Name = TranslationManager.Instance.Translate("identification") as string;
-                meterDateItem.UnitName = string.Empty;
-                meterDateItem.ValueMultiplier = 0;
+                meterDataItem.Name = TranslationManager.Instance.Translate("identification") as string;
+                meterDataItem.UnitName = string.Empty;
+                meterDataItem.ValueMultiplier = 0;
             }
             else if ((vifWithoutExtension <= 122))
             {
-                meterDateItem.Name = TranslationManager.Instance.Translate("address") as string;
-                meterDateItem.UnitName = string.Empty;
-                meterDateItem.ValueMultiplier = 0;
+                meterDataItem.Name = TranslationManager.Instance.Translate("address") as string;
+                meterDataItem.UnitName = string.Empty;
+                meterDataItem.ValueMultiplier = 0;
             }
             else if (vif == 0xFB)
             {
                 // remove the extension byte
                 telegram.RemoveAt(0);
-                ParseAlternateExtendedVifCode(telegram, meterDateItem);
+                ParseAlternateExtendedVifCode(telegram, meterDataItem);
             }
             else if (vifWithoutExtension == 0x7C)
             {
@@ -923,13 +923,13 @@ namespace EvraLix.M_BUS
                 {
                     unitName += ((char)(telegram.ElementAt(i))).ToString();
                 }
-                meterDateItem.UnitName = unitName;
+                meterDataItem.UnitName = unitName;
                 telegram.RemoveRange(0, numberOfBytesVifTexT - 1);
             }
             else if (vif == 0xFD)
             {
                 telegram.RemoveAt(0);
-                ParseSecondExtendedVifCode(telegram, meterDateItem);
+                ParseSecondExtendedVifCode(telegram, meterDataItem);
             }
             else if (vifWithoutExtension != 0x7E && vif == 0xFF)
             {
@@ -939,18 +939,18 @@ namespace EvraLix.M_BUS
                     header.ManufacturerMark.Equals("BZR") ||
                     header.ManufacturerMark.Equals("ECS"))
                 {
-                    ParseEmuSpecificVife(telegram, meterDateItem);
+                    ParseEmuSpecificVife(telegram, meterDataItem);
                 }
                 else
                 {
-                    meterDateItem.Name = TranslationManager.Instance.Translate("manufacturerSpecific") as string;
+                    meterDataItem.Name = TranslationManager.Instance.Translate("manufacturerSpecific") as string;
                 }
             }
             var hasNextCombinableVifCode = (telegram.ElementAt(0) & 0x80) == 0x80;
             for (var i = 0; i < 10 & hasNextCombinableVifCode; i++)
             {
                 telegram.RemoveAt(0);
-                ParseCominableVifeCodes(telegram, meterDateItem);
+                ParseCominableVifeCodes(telegram, meterDataItem);
                 hasNextCombinableVifCode = (telegram.ElementAt(0) & 0x80) == 0x80;
             }
         }
@@ -1455,277 +1455,277 @@ namespace EvraLix.M_BUS
         /// Parses the second extended vif code.
         /// </summary>
         /// <param name="telegram">The telegram.</param>
-        /// <param name="meterDateItem">The meter date item.</param>
-        private static void ParseSecondExtendedVifCode(List<byte> telegram, MeterDataItem meterDateItem)
+        /// <param name="meterDataItem">The meter data item.</param>
+        private static void ParseSecondExtendedVifCode(List<byte> telegram, MeterDataItem meterDataItem)
         {
             var usedVif = telegram.ElementAt(0) & 0x7F;
             if (usedVif <= 3)
             {
                 var exponent = usedVif & 0x3;
-                meterDateItem.Name = TranslationManager.Instance.Translate("numberOfCredits") as string;
-                meterDateItem.UnitName = string.Empty;
-                meterDateItem.ValueMultiplier = exponent - 3;
+                meterDataItem.Name = TranslationManager.Instance.Translate("numberOfCredits") as string;
+                meterDataItem.UnitName = string.Empty;
+                meterDataItem.ValueMultiplier = exponent - 3;
             }
             else if (usedVif <= 7)
             {
                 var exponent = usedVif & 0x3;
-                meterDateItem.Name = TranslationManager.Instance.Translate("debitOfCredits") as string;
-                meterDateItem.UnitName = string.Empty;
-                meterDateItem.ValueMultiplier = exponent - 3;
+                meterDataItem.Name = TranslationManager.Instance.Translate("debitOfCredits") as string;
+                meterDataItem.UnitName = string.Empty;
+                meterDataItem.ValueMultiplier = exponent - 3;
             }
             else if (usedVif <= 8)
             {
-                meterDateItem.Name = TranslationManager.Instance.Translate("accessNumber") as string;
+                meterDataItem.Name = TranslationManager.Instance.Translate("accessNumber") as string;
             }
             else if (usedVif <= 9)
             {
-                meterDateItem.Name = TranslationManager.Instance.Translate("deviceType") as string;
+                meterDataItem.Name = TranslationManager.Instance.Translate("deviceType") as string;
             }
             else if (usedVif <= 10)
             {
-                meterDateItem.Name = TranslationManager.Instance.Translate("Manufacturer") as string;
+                meterDataItem.Name = TranslationManager.Instance.Translate("Manufacturer") as string;
             }
             else if (usedVif <= 11)
             {
-                meterDateItem.Name = TranslationManager.Instance.Translate("parameterSetIdentification") as string;
+                meterDataItem.Name = TranslationManager.Instance.Translate("parameterSetIdentification") as string;
             }
             else if (usedVif <= 12)
             {
-                meterDateItem.Name = TranslationManager.Instance.Translate("modelVersion") as string;
+                meterDataItem.Name = TranslationManager.Instance.Translate("modelVersion") as string;
             }
             else if (usedVif <= 13)
             {
-                meterDateItem.Name = TranslationManager.Instance.Translate("hardwareVersion") as string;
+                meterDataItem.Name = TranslationManager.Instance.Translate("hardwareVersion") as string;
             }
             else if (usedVif <= 14)
             {
-                meterDateItem.Name = TranslationManager.Instance.Translate("firmwareVersion") as string;
+                meterDataItem.Name = TranslationManager.Instance.Translate("firmwareVersion") as string;
             }
             else if (usedVif <= 15)
             {
-                meterDateItem.Name = TranslationManager.Instance.Translate("otherSoftwareVersion") as string;
+                meterDataItem.Name = TranslationManager.Instance.Translate("otherSoftwareVersion") as string;
             }
             else if (usedVif <= 16)
             {
-                meterDateItem.Name = TranslationManager.Instance.Translate("customerLocation") as string;
+                meterDataItem.Name = TranslationManager.Instance.Translate("customerLocation") as string;
             }
             else if (usedVif <= 17)
             {
-                meterDateItem.Name = TranslationManager.Instance.Translate("customerNumber") as string;
+                meterDataItem.Name = TranslationManager.Instance.Translate("customerNumber") as string;
             }
             else if (usedVif <= 18)
             {
-                meterDateItem.Name = TranslationManager.Instance.Translate("accessCodeUser") as string;
+                meterDataItem.Name = TranslationManager.Instance.Translate("accessCodeUser") as string;
             }
             else if (usedVif <= 19)
             {
-                meterDateItem.Name = TranslationManager.Instance.Translate("accessCodeOperator") as string;
+                meterDataItem.Name = TranslationManager.Instance.Translate("accessCodeOperator") as string;
             }
             else if (usedVif <= 20)
             {
-                meterDateItem.Name = TranslationManager.Instance.Translate("accessCodeSystemOperator") as string;
+                meterDataItem.Name = TranslationManager.Instance.Translate("accessCodeSystemOperator") as string;
             }
             else if (usedVif <= 21)
             {
-                meterDateItem.Name = TranslationManager.Instance.Translate("accessCodeDeveloper") as string;
+                meterDataItem.Name = TranslationManager.Instance.Translate("accessCodeDeveloper") as string;
             }
             else if (usedVif <= 22)
             {
-                meterDateItem.Name = TranslationManager.Instance.Translate("password") as string;
+                meterDataItem.Name = TranslationManager.Instance.Translate("password") as string;
             }
             else if (usedVif <= 23)
             {
-                meterDateItem.Name = TranslationManager.Instance.Translate("errorFlags") as string;
+                meterDataItem.Name = TranslationManager.Instance.Translate("errorFlags") as string;
             }
             else if (usedVif <= 24)
             {
-                meterDateItem.Name = TranslationManager.Instance.Translate("errorMask") as string;
+                meterDataItem.Name = TranslationManager.Instance.Translate("errorMask") as string;
             }
             else if (usedVif <= 25)
             {
-                meterDateItem.Name = TranslationManager.Instance.Translate("reserved") as string;
+                meterDataItem.Name = TranslationManager.Instance.Translate("reserved") as string;
             }
             else if (usedVif <= 26)
             {
-                meterDateItem.Name = TranslationManager.Instance.Translate("digitalOutput") as string;
+                meterDataItem.Name = TranslationManager.Instance.Translate("digitalOutput") as string;
             }
             else if (usedVif <= 27)
             {
-                meterDateItem.Name = TranslationManager.Instance.Translate("digitalInput") as string;
+                meterDataItem.Name = TranslationManager.Instance.Translate("digitalInput") as string;
             }
             else if (usedVif <= 28)
             {
-                meterDateItem.Name = TranslationManager.Instance.Translate("Baudrate") as string;
+                meterDataItem.Name = TranslationManager.Instance.Translate("Baudrate") as string;
             }
             else if (usedVif <= 29)
             {
-                meterDateItem.Name = TranslationManager.Instance.Translate("responseDelayTime") as string;
+                meterDataItem.Name = TranslationManager.Instance.Translate("responseDelayTime") as string;
             }
             else if (usedVif <= 30)
             {
-                meterDateItem.Name = TranslationManager.Instance.Translate("retry") as string;
+                meterDataItem.Name = TranslationManager.Instance.Translate("retry") as string;
             }
             else if (usedVif <= 31)
             {
-                meterDateItem.Name = TranslationManager.Instance.Translate("remoteControl") as string;
+                meterDataItem.Name = TranslationManager.Instance.Translate("remoteControl") as string;
             }
             else if (usedVif <= 32)
             {
-                meterDateItem.Name = TranslationManager.Instance.Translate("firstStorage") as string;
+                meterDataItem.Name = TranslationManager.Instance.Translate("firstStorage") as string;
             }
             else if (usedVif <= 33)
             {
-                meterDateItem.Name = TranslationManager.Instance.Translate("lastStorage") as string;
+                meterDataItem.Name = TranslationManager.Instance.Translate("lastStorage") as string;
             }
             else if (usedVif <= 34)
             {
-                meterDateItem.Name = TranslationManager.Instance.Translate("sizeOfStorageBlock") as string;
+                meterDataItem.Name = TranslationManager.Instance.Translate("sizeOfStorageBlock") as string;
             }
             else if (usedVif <= 35)
             {
-                meterDateItem.Name = TranslationManager.Instance.Translate("reserved") as string;
+                meterDataItem.Name = TranslationManager.Instance.Translate("reserved") as string;
             }
             else if (usedVif <= 39)
             {
                 var exponent = usedVif & 0x3;
-                meterDateItem.Name = TranslationManager.Instance.Translate("storageInterval") as string;
-                ParseTimeVife((byte)exponent, meterDateItem);
+                meterDataItem.Name = TranslationManager.Instance.Translate("storageInterval") as string;
+                ParseTimeVife((byte)exponent, meterDataItem);
             }
             else if (usedVif <= 40)
             {
-                meterDateItem.Name = TranslationManager.Instance.Translate("storageInterval") as string;
-                meterDateItem.UnitName = TranslationManager.Instance.Translate("months") as string;
+                meterDataItem.Name = TranslationManager.Instance.Translate("storageInterval") as string;
+                meterDataItem.UnitName = TranslationManager.Instance.Translate("months") as string;
             }
             else if (usedVif <= 41)
             {
-                meterDateItem.Name = TranslationManager.Instance.Translate("storageInterval") as string;
-                meterDateItem.UnitName = TranslationManager.Instance.Translate("years") as string;
+                meterDataItem.Name = TranslationManager.Instance.Translate("storageInterval") as string;
+                meterDataItem.UnitName = TranslationManager.Instance.Translate("years") as string;
             }
             else if (usedVif <= 42)
             {
-                meterDateItem.Name = TranslationManager.Instance.Translate("reserved") as string;
+                meterDataItem.Name = TranslationManager.Instance.Translate("reserved") as string;
             }
             else if (usedVif <= 47)
             {
                 var exponent = usedVif & 0x3;
-                meterDateItem.Name = TranslationManager.Instance.Translate("durationSinceLastReadout") as string;
-                ParseTimeVife((byte)exponent, meterDateItem);
+                meterDataItem.Name = TranslationManager.Instance.Translate("durationSinceLastReadout") as string;
+                ParseTimeVife((byte)exponent, meterDataItem);
             }
             else if (usedVif <= 48)
             {
-                meterDateItem.Name = TranslationManager.Instance.Translate("startOfTariff") as string;
+                meterDataItem.Name = TranslationManager.Instance.Translate("startOfTariff") as string;
             }
             else if (usedVif <= 51)
             {
-                meterDateItem.Name = TranslationManager.Instance.Translate("durationOfTariff") as string;
+                meterDataItem.Name = TranslationManager.Instance.Translate("durationOfTariff") as string;
             }
             else if (usedVif <= 55)
             {
                 var exponent = usedVif & 0x3;
-                meterDateItem.Name = TranslationManager.Instance.Translate("periodOfTariff") as string;
-                ParseTimeVife((byte)exponent, meterDateItem);
+                meterDataItem.Name = TranslationManager.Instance.Translate("periodOfTariff") as string;
+                ParseTimeVife((byte)exponent, meterDataItem);
             }
             else if (usedVif <= 56)
             {
-                meterDateItem.Name = TranslationManager.Instance.Translate("periodOfTariff") as string;
-                meterDateItem.UnitName = TranslationManager.Instance.Translate("months") as string;
+                meterDataItem.Name = TranslationManager.Instance.Translate("periodOfTariff") as string;
+                meterDataItem.UnitName = TranslationManager.Instance.Translate("months") as string;
             }
             else if (usedVif <= 57)
             {
-                meterDateItem.Name = TranslationManager.Instance.Translate("periodOfTariff") as string;
-                meterDateItem.UnitName = TranslationManager.Instance.Translate("years") as string;
+                meterDataItem.Name = TranslationManager.Instance.Translate("periodOfTariff") as string;
+                meterDataItem.UnitName = TranslationManager.Instance.Translate("years") as string;
             }
             else if (usedVif <= 58)
             {
-                meterDateItem.Name = TranslationManager.Instance.Translate("dimensionlessNoVif") as string;
+                meterDataItem.Name = TranslationManager.Instance.Translate("dimensionlessNoVif") as string;
             }
             else if (usedVif <= 63)
             {
-                meterDateItem.Name = TranslationManager.Instance.Translate("reserved") as string;
+                meterDataItem.Name = TranslationManager.Instance.Translate("reserved") as string;
             }
             else if (usedVif <= 79)
             {
                 var exponent = usedVif & 0xF;
-                meterDateItem.Name = TranslationManager.Instance.Translate("voltage") as string;
-                meterDateItem.UnitName = "V";
-                meterDateItem.ValueMultiplier = exponent - 9;
+                meterDataItem.Name = TranslationManager.Instance.Translate("voltage") as string;
+                meterDataItem.UnitName = "V";
+                meterDataItem.ValueMultiplier = exponent - 9;
             }
             else if (usedVif <= 95)
             {
                 var exponent = usedVif & 0xF;
-                meterDateItem.Name = TranslationManager.Instance.Translate("current") as string;
-                meterDateItem.UnitName = "A";
-                meterDateItem.ValueMultiplier = exponent - 12;
+                meterDataItem.Name = TranslationManager.Instance.Translate("current") as string;
+                meterDataItem.UnitName = "A";
+                meterDataItem.ValueMultiplier = exponent - 12;
             }
             else if (usedVif <= 96)
             {
-                meterDateItem.Name = TranslationManager.Instance.Translate("resetCounter") as string;
+                meterDataItem.Name = TranslationManager.Instance.Translate("resetCounter") as string;
             }
             else if (usedVif <= 97)
             {
-                meterDateItem.Name = TranslationManager.Instance.Translate("cumulationCounter") as string;
+                meterDataItem.Name = TranslationManager.Instance.Translate("cumulationCounter") as string;
             }
             else if (usedVif <= 98)
             {
-                meterDateItem.Name = TranslationManager.Instance.Translate("controlSignal") as string;
+                meterDataItem.Name = TranslationManager.Instance.Translate("controlSignal") as string;
             }
             else if (usedVif <= 99)
             {
-                meterDateItem.Name = TranslationManager.Instance.Translate("dayOfWeek") as string;
+                meterDataItem.Name = TranslationManager.Instance.Translate("dayOfWeek") as string;
             }
             else if (usedVif <= 100)
             {
-                meterDateItem.Name = TranslationManager.Instance.Translate("weekNumber") as string;
+                meterDataItem.Name = TranslationManager.Instance.Translate("weekNumber") as string;
             }
             else if (usedVif <= 101)
             {
-                meterDateItem.Name = TranslationManager.Instance.Translate("timePointOfDayChange") as string;
+                meterDataItem.Name = TranslationManager.Instance.Translate("timePointOfDayChange") as string;
             }
             else if (usedVif <= 102)
             {
-                meterDateItem.Name = TranslationManager.Instance.Translate("stateOfParameterActivation") as string;
+                meterDataItem.Name = TranslationManager.Instance.Translate("stateOfParameterActivation") as string;
             }
             else if (usedVif <= 103)
             {
-                meterDateItem.Name = TranslationManager.Instance.Translate("specialSupplierInformation") as string;
+                meterDataItem.Name = TranslationManager.Instance.Translate("specialSupplierInformation") as string;
             }
             else if (usedVif <= 107)
             {
                 var exponent = usedVif & 0x3;
-                meterDateItem.Name = TranslationManager.Instance.Translate("DurtionSinceLastCumulation") as string;
-                ParseTimeVifeTypeC((byte)exponent, meterDateItem);
+                meterDataItem.Name = TranslationManager.Instance.Translate("DurtionSinceLastCumulation") as string;
+                ParseTimeVifeTypeC((byte)exponent, meterDataItem);
             }
             else if (usedVif <= 111
                  )
             {
                 var exponent = usedVif & 0x3;
-                meterDateItem.Name = TranslationManager.Instance.Translate("operatingTimeBattery") as string;
-                ParseTimeVifeTypeC((byte)exponent, meterDateItem);
+                meterDataItem.Name = TranslationManager.Instance.Translate("operatingTimeBattery") as string;
+                ParseTimeVifeTypeC((byte)exponent, meterDataItem);
             }
             else if (usedVif <= 112)
             {
-                meterDateItem.Name = TranslationManager.Instance.Translate("dateTimeOfBatteryChange") as string;
+                meterDataItem.Name = TranslationManager.Instance.Translate("dateTimeOfBatteryChange") as string;
             }
             else if (usedVif <= 113)
             {
-                meterDateItem.Name = TranslationManager.Instance.Translate("reserved") as string;
+                meterDataItem.Name = TranslationManager.Instance.Translate("reserved") as string;
             }
             else if (usedVif <= 114)
             {
-                meterDateItem.Name = TranslationManager.Instance.Translate("dayLightSaving") as string;
+                meterDataItem.Name = TranslationManager.Instance.Translate("dayLightSaving") as string;
             }
             else if (usedVif <= 115)
             {
-                meterDateItem.Name = TranslationManager.Instance.Translate("listeningWindowManagement") as string;
+                meterDataItem.Name = TranslationManager.Instance.Translate("listeningWindowManagement") as string;
             }
             else if (usedVif <= 116)
             {
-                meterDateItem.Name = TranslationManager.Instance.Translate("remainingBatteryLifeTime") as string;
-                meterDateItem.UnitName = TranslationManager.Instance.Translate("days") as string;
+                meterDataItem.Name = TranslationManager.Instance.Translate("remainingBatteryLifeTime") as string;
+                meterDataItem.UnitName = TranslationManager.Instance.Translate("days") as string;
             }
             else if (usedVif <= 117)
             {
-                meterDateItem.Name = TranslationManager.Instance.Translate("timesTheMeterWasStopped") as string;
+                meterDataItem.Name = TranslationManager.Instance.Translate("timesTheMeterWasStopped") as string;
             }
         }
 
@@ -1800,190 +1800,190 @@ namespace EvraLix.M_BUS
             }
         }
 
-        private static void ParseAlternateExtendedVifCode(List<byte> telegram, MeterDataItem meterDateItem)
+        private static void ParseAlternateExtendedVifCode(List<byte> telegram, MeterDataItem meterDataItem)
         {
             var usedVif = telegram.ElementAt(0) & 0x7F;
             if (usedVif <= 1)
             {
                 var exponent = usedVif & 1;
-                meterDateItem.Name = TranslationManager.Instance.Translate("energy") as string;
-                meterDateItem.UnitName = "MWh";
-                meterDateItem.ValueMultiplier = exponent - 1;
+                meterDataItem.Name = TranslationManager.Instance.Translate("energy") as string;
+                meterDataItem.UnitName = "MWh";
+                meterDataItem.ValueMultiplier = exponent - 1;
             }
             else if (usedVif <= 2)
             {
                 var exponent = usedVif & 1;
-                meterDateItem.Name = TranslationManager.Instance.Translate("reactiveEnergy") as string;
-                meterDateItem.UnitName = "KVARh";
-                meterDateItem.ValueMultiplier = exponent - 1;
+                meterDataItem.Name = TranslationManager.Instance.Translate("reactiveEnergy") as string;
+                meterDataItem.UnitName = "KVARh";
+                meterDataItem.ValueMultiplier = exponent - 1;
             }
             else if (usedVif <= 7)
             {
-                meterDateItem.Name = TranslationManager.Instance.Translate("reserved") as string;
-                meterDateItem.UnitName = string.Empty;
-                meterDateItem.ValueMultiplier = 0;
+                meterDataItem.Name = TranslationManager.Instance.Translate("reserved") as string;
+                meterDataItem.UnitName = string.Empty;
+                meterDataItem.ValueMultiplier = 0;
             }
             else if (usedVif <= 9)
             {
                 var exponent = usedVif & 1;
-                meterDateItem.Name = TranslationManager.Instance.Translate("energy") as string;
-                meterDateItem.UnitName = "GJ";
-                meterDateItem.ValueMultiplier = exponent - 1;
+                meterDataItem.Name = TranslationManager.Instance.Translate("energy") as string;
+                meterDataItem.UnitName = "GJ";
+                meterDataItem.ValueMultiplier = exponent - 1;
             }
             else if (usedVif <= 15)
             {
-                meterDateItem.Name = TranslationManager.Instance.Translate("reserved") as string;
-                meterDateItem.UnitName = string.Empty;
-                meterDateItem.ValueMultiplier = 0;
+                meterDataItem.Name = TranslationManager.Instance.Translate("reserved") as string;
+                meterDataItem.UnitName = string.Empty;
+                meterDataItem.ValueMultiplier = 0;
             }
             else if (usedVif <= 17)
             {
                 var exponent = usedVif & 1;
-                meterDateItem.Name = TranslationManager.Instance.Translate("volume") as string;
-                meterDateItem.UnitName = "m3";
-                meterDateItem.ValueMultiplier = exponent + 2;
+                meterDataItem.Name = TranslationManager.Instance.Translate("volume") as string;
+                meterDataItem.UnitName = "m3";
+                meterDataItem.ValueMultiplier = exponent + 2;
             }
             else if (usedVif <= 23)
             {
-                meterDateItem.Name = TranslationManager.Instance.Translate("reserved") as string;
-                meterDateItem.UnitName = string.Empty;
-                meterDateItem.ValueMultiplier = 0;
+                meterDataItem.Name = TranslationManager.Instance.Translate("reserved") as string;
+                meterDataItem.UnitName = string.Empty;
+                meterDataItem.ValueMultiplier = 0;
             }
             else if (usedVif <= 25)
             {
                 var exponent = usedVif & 1;
-                meterDateItem.Name = TranslationManager.Instance.Translate("mass") as string;
-                meterDateItem.UnitName = "t";
-                meterDateItem.ValueMultiplier = exponent + 2;
+                meterDataItem.Name = TranslationManager.Instance.Translate("mass") as string;
+                meterDataItem.UnitName = "t";
+                meterDataItem.ValueMultiplier = exponent + 2;
             }
             else if (usedVif <= 32)
             {
-                meterDateItem.Name = TranslationManager.Instance.Translate("reserved") as string;
-                meterDateItem.UnitName = string.Empty;
-                meterDateItem.ValueMultiplier = 0;
+                meterDataItem.Name = TranslationManager.Instance.Translate("reserved") as string;
+                meterDataItem.UnitName = string.Empty;
+                meterDataItem.ValueMultiplier = 0;
             }
             else if (usedVif <= 33)
             {
-                meterDateItem.Name = TranslationManager.Instance.Translate("volume") as string;
-                meterDateItem.UnitName = "feet^3";
-                meterDateItem.ValueMultiplier = -1;
+                meterDataItem.Name = TranslationManager.Instance.Translate("volume") as string;
+                meterDataItem.UnitName = "feet^3";
+                meterDataItem.ValueMultiplier = -1;
             }
             else if (usedVif <= 34)
             {
-                meterDateItem.Name = TranslationManager.Instance.Translate("volume") as string;
-                meterDateItem.UnitName = "usgallon";
-                meterDateItem.ValueMultiplier = -1;
+                meterDataItem.Name = TranslationManager.Instance.Translate("volume") as string;
+                meterDataItem.UnitName = "usgallon";
+                meterDataItem.ValueMultiplier = -1;
             }
             else if (usedVif <= 35)
             {
-                meterDateItem.Name = TranslationManager.Instance.Translate("volume") as string;
-                meterDateItem.UnitName = "usgallon";
-                meterDateItem.ValueMultiplier = 0;
+                meterDataItem.Name = TranslationManager.Instance.Translate("volume") as string;
+                meterDataItem.UnitName = "usgallon";
+                meterDataItem.ValueMultiplier = 0;
             }
             else if (usedVif <= 36)
             {
-                meterDateItem.Name = TranslationManager.Instance.Translate("volumeFlow") as string;
-                meterDateItem.UnitName = "usgallon/min";
-                meterDateItem.ValueMultiplier = -3;
+                meterDataItem.Name = TranslationManager.Instance.Translate("volumeFlow") as string;
+                meterDataItem.UnitName = "usgallon/min";
+                meterDataItem.ValueMultiplier = -3;
             }
             else if (usedVif <= 37)
             {
-                meterDateItem.Name = TranslationManager.Instance.Translate("volumeFlow") as string;
-                meterDateItem.UnitName = "usgallon/min";
-                meterDateItem.ValueMultiplier = 0;
+                meterDataItem.Name = TranslationManager.Instance.Translate("volumeFlow") as string;
+                meterDataItem.UnitName = "usgallon/min";
+                meterDataItem.ValueMultiplier = 0;
             }
             else if (usedVif <= 38)
             {
-                meterDateItem.Name = TranslationManager.Instance.Translate("volumeFlow") as string;
-                meterDateItem.UnitName = "usgallon/h";
-                meterDateItem.ValueMultiplier = 0;
+                meterDataItem.Name = TranslationManager.Instance.Translate("volumeFlow") as string;
+                meterDataItem.UnitName = "usgallon/h";
+                meterDataItem.ValueMultiplier = 0;
             }
             else if (usedVif <= 39)
             {
-                meterDateItem.Name = TranslationManager.Instance.Translate("reserved") as string;
-                meterDateItem.UnitName = string.Empty;
-                meterDateItem.ValueMultiplier = 0;
+                meterDataItem.Name = TranslationManager.Instance.Translate("reserved") as string;
+                meterDataItem.UnitName = string.Empty;
+                meterDataItem.ValueMultiplier = 0;
             }
             else if (usedVif <= 41)
             {
                 var exponent = usedVif & 1;
-                meterDateItem.Name = TranslationManager.Instance.Translate("power") as string;
-                meterDateItem.UnitName = "MW";
-                meterDateItem.ValueMultiplier = exponent - 1;
+                meterDataItem.Name = TranslationManager.Instance.Translate("power") as string;
+                meterDataItem.UnitName = "MW";
+                meterDataItem.ValueMultiplier = exponent - 1;
             }
             else if (usedVif <= 47)
             {
-                meterDateItem.Name = TranslationManager.Instance.Translate("reserved") as string;
-                meterDateItem.UnitName = string.Empty;
-                meterDateItem.ValueMultiplier = 0;
+                meterDataItem.Name = TranslationManager.Instance.Translate("reserved") as string;
+                meterDataItem.UnitName = string.Empty;
+                meterDataItem.ValueMultiplier = 0;
             }
             else if (usedVif <= 49)
             {
                 var exponent = usedVif & 1;
-                meterDateItem.Name = TranslationManager.Instance.Translate("power") as string;
-                meterDateItem.UnitName = "GJ/h";
-                meterDateItem.ValueMultiplier = exponent - 1;
+                meterDataItem.Name = TranslationManager.Instance.Translate("power") as string;
+                meterDataItem.UnitName = "GJ/h";
+                meterDataItem.ValueMultiplier = exponent - 1;
             }
             else if (usedVif <= 87)
             {
-                meterDateItem.Name = TranslationManager.Instance.Translate("reserved") as string;
-                meterDateItem.UnitName = string.Empty;
-                meterDateItem.ValueMultiplier = 0;
+                meterDataItem.Name = TranslationManager.Instance.Translate("reserved") as string;
+                meterDataItem.UnitName = string.Empty;
+                meterDataItem.ValueMultiplier = 0;
             }
             else if (usedVif <= 91)
             {
                 var exponent = usedVif & 3;
-                meterDateItem.Name = TranslationManager.Instance.Translate("flowTemperature") as string;
-                meterDateItem.UnitName = "°F";
-                meterDateItem.ValueMultiplier = exponent - 3;
+                meterDataItem.Name = TranslationManager.Instance.Translate("flowTemperature") as string;
+                meterDataItem.UnitName = "°F";
+                meterDataItem.ValueMultiplier = exponent - 3;
             }
             else if (usedVif <= 95)
             {
                 var exponent = usedVif & 3;
-                meterDateItem.Name = TranslationManager.Instance.Translate("returnTemperature") as string;
-                meterDateItem.UnitName = "°F";
-                meterDateItem.ValueMultiplier = exponent - 3;
+                meterDataItem.Name = TranslationManager.Instance.Translate("returnTemperature") as string;
+                meterDataItem.UnitName = "°F";
+                meterDataItem.ValueMultiplier = exponent - 3;
             }
             else if (usedVif <= 99)
             {
                 var exponent = usedVif & 3;
-                meterDateItem.Name = TranslationManager.Instance.Translate("temperaturDifference") as string;
-                meterDateItem.UnitName = "°F";
-                meterDateItem.ValueMultiplier = exponent - 3;
+                meterDataItem.Name = TranslationManager.Instance.Translate("temperaturDifference") as string;
+                meterDataItem.UnitName = "°F";
+                meterDataItem.ValueMultiplier = exponent - 3;
             }
             else if (usedVif <= 103)
             {
                 var exponent = usedVif & 3;
-                meterDateItem.Name = TranslationManager.Instance.Translate("externalTemperature") as string;
-                meterDateItem.UnitName = "°F";
-                meterDateItem.ValueMultiplier = exponent - 3;
+                meterDataItem.Name = TranslationManager.Instance.Translate("externalTemperature") as string;
+                meterDataItem.UnitName = "°F";
+                meterDataItem.ValueMultiplier = exponent - 3;
             }
             else if (usedVif <= 111)
             {
-                meterDateItem.Name = TranslationManager.Instance.Translate("reserved") as string;
-                meterDateItem.UnitName = string.Empty;
-                meterDateItem.ValueMultiplier = 0;
+                meterDataItem.Name = TranslationManager.Instance.Translate("reserved") as string;
+                meterDataItem.UnitName = string.Empty;
+                meterDataItem.ValueMultiplier = 0;
             }
             else if (usedVif <= 115)
             {
                 var exponent = usedVif & 3;
-                meterDateItem.Name = TranslationManager.Instance.Translate("coldWarmTemperatureLimit") as string;
-                meterDateItem.UnitName = "°F";
-                meterDateItem.ValueMultiplier = exponent - 3;
+                meterDataItem.Name = TranslationManager.Instance.Translate("coldWarmTemperatureLimit") as string;
+                meterDataItem.UnitName = "°F";
+                meterDataItem.ValueMultiplier = exponent - 3;
             }
             else if (usedVif <= 119)
             {
                 var exponent = usedVif & 3;
-                meterDateItem.Name = TranslationManager.Instance.Translate("coldWarmTemperatureLimit") as string;
-                meterDateItem.UnitName = "°C";
-                meterDateItem.ValueMultiplier = exponent - 3;
+                meterDataItem.Name = TranslationManager.Instance.Translate("coldWarmTemperatureLimit") as string;
+                meterDataItem.UnitName = "°C";
+                meterDataItem.ValueMultiplier = exponent - 3;
             }
             else if (usedVif <= 127)
             {
                 var exponent = usedVif & 7;
-                meterDateItem.Name = TranslationManager.Instance.Translate("cumCountMaxPower") as string;
-                meterDateItem.UnitName = "W";
-                meterDateItem.ValueMultiplier = exponent - 3;
+                meterDataItem.Name = TranslationManager.Instance.Translate("cumCountMaxPower") as string;
+                meterDataItem.UnitName = "W";
+                meterDataItem.ValueMultiplier = exponent - 3;
             }
         }
 
